@@ -1,0 +1,5 @@
+public enum AdForThing {
+	Coin,
+	Blit,
+	TryAgain
+}

@@ -1,0 +1,6 @@
+public enum AdShowResult {
+	Failed,
+	CancelledByUser,
+	Showed,
+	Installed
+}

@@ -1,0 +1,4 @@
+public enum AwardType {
+	Heart,
+	Coin
+}

@@ -1,0 +1,4 @@
+public enum ButtonState {
+	Hide,
+	Show
+}

@@ -1,0 +1,4 @@
+public enum ButtonStyle {
+	Back,
+	Pause
+}

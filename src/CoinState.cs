@@ -1,0 +1,5 @@
+public enum CoinState {
+	Hide,
+	ShowPanel,
+	ShowShop
+}

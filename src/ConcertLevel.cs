@@ -1,0 +1,6 @@
+public enum ConcertLevel {
+	
+	Easy,
+	Hard
+
+}

@@ -1,0 +1,7 @@
+public enum Dialogs {
+	Shop,
+	DifficultySelect,
+	Eenergy,
+	Settings,
+	Credits
+}

@@ -1,0 +1,7 @@
+public enum EnoughThing {
+	Coin,
+	Gem,
+	Star,
+	Crown,
+	Blit
+}

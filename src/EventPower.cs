@@ -1,0 +1,4 @@
+public enum EventPower {
+	Off,
+	On
+}

@@ -1,0 +1,4 @@
+public enum EventSystemState {
+	Show,
+	Hide
+}

@@ -1,0 +1,5 @@
+public enum GemState {
+	 t3,
+	t1,
+	t0
+}

@@ -1,0 +1,4 @@
+public enum HeaderState {
+	Hide,
+	Show
+}

@@ -1,0 +1,4 @@
+public enum LevelField {
+	Normal,
+	Concert
+}

@@ -1,0 +1,6 @@
+public enum LevelRequisite {
+	None,
+	Star,
+	Crown,
+	Coin
+}

@@ -1,0 +1,5 @@
+public enum Line {
+	Line1,
+	Line2,
+	Line3
+}

@@ -1,0 +1,9 @@
+public enum MouseOrTouchType {
+		
+	None,
+	TouchOrMouseDown,
+	DetouchOrMouseUp,
+	TouchingOrHold,
+	Cancel
+
+}

@@ -1,0 +1,5 @@
+public enum Panels {
+	Start,
+	SalonSelector,
+	LevelSeelector
+}

@@ -1,0 +1,4 @@
+public enum PardeState {
+	Open,
+	Close
+}

@@ -1,0 +1,5 @@
+public enum PauseStates {
+	MenuPause,
+	PayCoin,
+	ShowTapsell
+}

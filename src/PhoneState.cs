@@ -1,0 +1,6 @@
+public enum PhoneState {
+
+	None,
+	PageI,
+	PageII
+}

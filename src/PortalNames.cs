@@ -1,0 +1,6 @@
+public enum PortalNames {
+	Apple,
+	Play,
+	Bazaar,
+	PlayBazaar
+}

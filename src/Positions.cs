@@ -1,0 +1,4 @@
+public enum Positions {
+	Left,
+	Right
+}

@@ -1,0 +1,9 @@
+public enum PurchaseState {
+	
+	PurchaseSuccessful,
+	PurchaseSuccessfulNoAlarm,
+	PurchaseFailed,
+	RestoreSuccessful,
+	RestoreFailed
+
+}

@@ -1,0 +1,6 @@
+public enum Scenes {
+	Loader,
+	Menu,
+	GamePlay,
+	Store
+}

@@ -1,0 +1,6 @@
+public enum ShopItems {
+	ItemCoin,
+	ItemGem,
+	ItemMusic,
+	Subscrib
+}

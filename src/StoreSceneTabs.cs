@@ -1,0 +1,6 @@
+public enum StoreSceneTabs {
+	Casset,
+	Coin,
+	Gem,
+	Ticket
+}

@@ -1,0 +1,5 @@
+public enum StoreTab {
+	Coin,
+	Blit,
+	Gem,
+}

@@ -1,0 +1,19 @@
+public enum SubDialogs {
+	None,
+	NoStar,
+	Exit,
+	NoCoin,
+	NoFinishTapsell,
+	LevelLocked,
+	NoEnoughStar,
+	NoEnoughCrown,
+	NoTapsell,
+	NoGemEnough,
+	NoInternet,
+	NoAvaibleVideoAds,
+	VideoAdGiftCoin,
+	VideoAdGiftBlit,
+	CongratsOnSubscribe,
+	CannotConnectToServerToFetchTime,
+	AlrarenReward
+}

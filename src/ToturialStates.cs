@@ -1,0 +1,8 @@
+public enum ToturialStates {
+	ShowOutConcert,
+	Start,
+	Steps,
+	GamePlay,
+	Pause,
+	ShowEnd
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UiStarContent : MonoBehaviour
+{
+    public RectTransform MyContent;
+
+    public RectTransform ParentContent;
+
+    public float V;
+
+    public float dif;
+
+	// Use this for initialization
+	void Start ()
+	{
+
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	    Vector2 T = MyContent.anchoredPosition;
+	    T.y = 1480 - (1480 - ParentContent.anchoredPosition.y)/V - dif;
+	    MyContent.anchoredPosition = T;
+	}
+}

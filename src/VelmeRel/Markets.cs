@@ -1,0 +1,8 @@
+namespace VelmeRel
+{
+    public enum Markets
+    {
+        Irancell,
+        HamrahAval
+    }
+}

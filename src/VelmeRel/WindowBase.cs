@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+namespace VelmeRel {
+	public class WindowBase : MonoBehaviour {
+		public event Action OnActivate;
+		public GameObject myGameObject;
+		public RectTransform myTransform;
+
+		public void Activate () {
+			Activating ();
+			myGameObject.SetActive (true);
+			Activated ();
+		}
+
+		public void Deactivate () {
+			Deactivating ();
+			myGameObject.SetActive (false);
+			Deactivated ();
+		}
+
+		protected virtual void Activating () {
+		}
+
+		protected virtual void Activated () {
+            if (OnActivate != null)
+                OnActivate();
+		}
+
+		protected virtual void Deactivating () {
+		}
+
+		protected virtual void Deactivated () {
+            if (OnClose != null)
+                OnClose();
+		}
+
+		public virtual void CloseButton_Click () {
+			Deactivate ();
+		}
+		public event Action OnClose;
+	}
+}
