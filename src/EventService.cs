@@ -12,24 +12,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum EventPower
-{
-    On,
-    Off
-}
-
-public enum EventState
-{
-    NoConnection,
-    Availbe
-}
-
-public enum EventSystemState
-{
-    Show,
-    Hide
-}
-
 public class EventService : MonoBehaviour
 {
     /// <summary>

@@ -10,7 +10,7 @@ public class IamLoaded : MonoBehaviour {
 			SceneLoader.Instance.HideBlackImage();
 			if (LevelNumber == 3) {
 				switch (LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].Type) {
-				case MusicType.solo:
+				case LevelType.Solo:
 					CharactersManager.Instance.Init (CharacterType.Solo);
 						break;
 				default:

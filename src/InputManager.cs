@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum UiGroups {
-    General,
-    MainGame,
-    MainScene,
-    Toturial1Animation,
-    Alerts,
-    HeaderStatus,
-    Toturial
-}
-
 public class MouseOrTouchEvent {
     public MouseOrTouchType type;
     public Vector3 pos;

@@ -1,4 +1,6 @@
 public enum LevelType {
 	Single,
-	Group
+	Group,
+	Encour,
+	Solo = Single
 }

@@ -5,22 +5,6 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 using UnityEngine.UI;
 
-public enum Panels
-{
-	Start,
-	SalonSelector,
-	LevelSeelector,
-}
-
-public enum Dialogs
-{
-	Shop,
-	DifficultySelect,
-	Eenergy,
-	Settings,
-	Credits,
-}
-
 public class MenuScene : MonoBehaviour
 {
 	private static MenuScene _refrence = null;

@@ -1,15 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum EnoughThing
-{
-	Coin,
-	Gem,
-	Star,
-	Crown,
-	Blit
-}
-
 public class NotEnoughThing : MonoBehaviour
 {
 	public EnoughThing ShowingNeed;

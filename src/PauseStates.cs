@@ -1,5 +1,6 @@
 public enum PauseStates {
 	MenuPause,
 	PayCoin,
-	ShowTapsell
+	ShowTapsell,
+	LearnPage
 }

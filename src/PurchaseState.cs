@@ -4,6 +4,7 @@ public enum PurchaseState {
 	PurchaseSuccessfulNoAlarm,
 	PurchaseFailed,
 	RestoreSuccessful,
-	RestoreFailed
+	RestoreFailed,
+	AlreadyPurchased
 
 }

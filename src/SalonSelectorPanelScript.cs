@@ -65,7 +65,7 @@ public class SalonSelectorPanelScript : MonoBehaviour
 
     void MiniShopScript_OnButtonClickEvent(ButtonStyle style)
     {
-        if (style == ButtonStyle.ButtonTwo)            OnBackClick();
+        if (style == ButtonStyle.Back)            OnBackClick();
     }
 
     public void OnSalonClick(int number)

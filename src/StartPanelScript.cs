@@ -35,7 +35,7 @@ public class StartPanelScript : MonoBehaviour
 
     void MiniShopScript_OnButtonClickEvent(ButtonStyle style)
     {
-        if (style == ButtonStyle.ButtonTwo)
+        if (style == ButtonStyle.Back)
             OnExitClick();
     }
 

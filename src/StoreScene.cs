@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-public enum StoreSceneTabs { Casset, Coin, Gem,Ticket }
 
 
 public class StoreScene : MonoBehaviour {

@@ -1,4 +1,10 @@
 public enum UiGroups {
 	None,
-	General
+	General,
+	MainGame,
+	MainScene,
+	Toturial1Animation,
+	Alerts,
+	HeaderStatus,
+	Toturial
 }

@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum SubDialogs
-{
-	Exit, NoStar,NoCoin, NoFinishTapsell,NoEnoughStar,NoEnoughCrown,LevelLocked,NoTapsell,NoGemEnough,NoInternet,NoAvaibleVideoAds,
-	VideoAdGiftCoin, VideoAdGiftBlit,CongratsOnSubscribe,CannotConnectToServerToFetchTime,
-	AlrarenReward, None
-}
-
 public class UiManager : MonoBehaviour
 {
 

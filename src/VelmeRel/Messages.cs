@@ -2,7 +2,11 @@ namespace VelmeRel
 {
     public enum Messages
     {
+        None,
         CongratsOnSubscribe,
+        DidntReceiveProductList,
+        TryingToGetTheList,
+        YourSubscriptionOfferExpiredPleaseSubScribeAgain,
         CannotConnectToServerToFetchTime
     }
 }
