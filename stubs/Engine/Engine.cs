@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -75,7 +76,13 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                try { t.TypeInitializer?.Invoke(null, null); } catch (Exception e) { Log(e); }
+                if (t.TypeInitializer == null) continue;
+                // Reflection won't run a static constructor twice; a call from emitted code does.
+                var cctor = new DynamicMethod("cctor", null, null, t.Module, true);
+                ILGenerator il = cctor.GetILGenerator();
+                il.Emit(OpCodes.Call, t.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                try { cctor.Invoke(null, null); } catch (Exception e) { Log(e); }
             }
         }
 
@@ -97,6 +104,9 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void Click(Vector3 screenPoint) { Input.Click(screenPoint); }
         public static void Wait(float seconds) { for (int n = (int)Math.Round(seconds / Step60); n > 0 && !QuitRequested; n--) Step(); }
+
+        /// <summary>The player goes to the background (true) or comes back (false).</summary>
+        public static void Pause(bool paused) { foreach (MonoBehaviour b in Behaviours().Where(b => b.on).ToList()) Call(b, "OnApplicationPause", paused); }
 
         public static void AddClipEvent(Animator animator, string state, float seconds, string method) { animator.events.Add((state, seconds, method)); }
 
