@@ -138,6 +138,7 @@ namespace UnityEngine
         }
         public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
         [NonSerialized] internal bool awoken, on, started;
+        [NonSerialized] internal int enabledAt;
         internal virtual void Switched(bool on) { }
     }
 

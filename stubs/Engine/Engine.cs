@@ -34,7 +34,7 @@ namespace UnityEngine
     /// <summary>What the host program and the tests drive: scenes, frames, input, assets.</summary>
     public static class Engine
     {
-        class Timer { public Behaviour owner; public float due; public int frame; public Action act; }
+        class Timer { public Behaviour owner; public float due; public int frame; public bool real; public Action act; }
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
@@ -42,7 +42,7 @@ namespace UnityEngine
         static List<Timer> timers = new List<Timer>();
         static readonly List<Object> doomed = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static int building, frame, pendingScene = -1;
+        static int building, frame, enables, pendingScene = -1;
         static bool inFrame;
 
         public const float Step60 = 1f / 60f;
@@ -63,7 +63,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); scenes.Clear(); doomed.Clear(); Errors.Clear();
             coroutines = new List<Coroutine>(); timers = new List<Timer>();
-            building = 0; frame = 0; pendingScene = -1; inFrame = false; SceneIndex = -1; QuitRequested = false;
+            building = 0; frame = 0; enables = 0; pendingScene = -1; inFrame = false; SceneIndex = -1; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); AudioListener.volume = 1; AudioListener.pause = false;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 if (a.GetName().Name == "Game") ResetStatics(a.GetTypes());
@@ -87,7 +87,8 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
-        public static void LoadFirstScene() { Load(0); }
+        /// <summary>The player's start: scene 0, which gets no OnLevelWasLoaded.</summary>
+        public static void LoadFirstScene() { Load(0, false); }
 
         /// <summary>Runs code that builds objects as a scene does: Awake/OnEnable wait until it has run.</summary>
         public static void Build(Action build)
@@ -117,12 +118,12 @@ namespace UnityEngine
         }
         internal static int SceneByName(string name) { return scenes.FindIndex(s => s.name == name); }
 
-        static void Load(int index)
+        static void Load(int index, bool message = true)
         {
             foreach (GameObject g in Live().Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(g);
             SceneIndex = index;
             Build(scenes[index].build);
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.on)) Call(b, "OnLevelWasLoaded", index);
+            if (message) foreach (MonoBehaviour b in Behaviours().Where(b => b.on).ToList()) Call(b, "OnLevelWasLoaded", index);
         }
 
         /// <summary>One frame of 1/60 s.</summary>
@@ -133,7 +134,7 @@ namespace UnityEngine
             Input.NewFrame();
             if (!AudioListener.pause)
                 foreach (AudioSource a in Live().SelectMany(g => g.components).OfType<AudioSource>().ToList()) a.Advance(Step60);
-            foreach (MonoBehaviour b in Behaviours().ToList())
+            foreach (MonoBehaviour b in Behaviours().OrderBy(b => b.enabledAt).ToList())
                 if (b.on && !b.started && !b.destroyed)
                 {
                     b.started = true;
@@ -142,7 +143,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours().ToList()) if (b.on && b.started && !b.destroyed) Call(b, "Update", null);
             foreach (Coroutine c in coroutines.ToList()) if (!c.done && Ready(c)) Advance(c);
             coroutines.RemoveAll(c => c.done);
-            foreach (Timer t in timers.Where(t => t.frame < frame && Time.time >= t.due - 1e-4f).ToList()) { timers.Remove(t); Guard(t.act); }
+            foreach (Timer t in timers.Where(t => t.frame < frame && (t.real ? Time.unscaledTime : Time.time) >= t.due - 1e-4f).ToList()) { timers.Remove(t); Guard(t.act); }
             foreach (MonoBehaviour b in Behaviours().ToList()) if (b.on && b.started && !b.destroyed) Call(b, "LateUpdate", null);
             foreach (Object o in doomed.ToList()) DestroyNow(o);
             doomed.Clear();
@@ -177,6 +178,7 @@ namespace UnityEngine
                 if (should != b.on)
                 {
                     b.on = should;
+                    if (should && b.enabledAt == 0) b.enabledAt = ++enables;
                     if (b is MonoBehaviour) Call(b, should ? "OnEnable" : "OnDisable", null); else b.Switched(should);
                 }
                 if (!go.activeInHierarchy) { StopCoroutines(b, c => true); }
@@ -254,7 +256,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && which(c))) c.done = true;
         }
 
-        internal static void Later(Behaviour owner, float seconds, Action act) { timers.Add(new Timer { owner = owner, due = Time.time + seconds, frame = frame, act = act }); }
+        internal static void Later(Behaviour owner, float seconds, Action act, bool real = false) { timers.Add(new Timer { owner = owner, due = (real ? Time.unscaledTime : Time.time) + seconds, frame = frame, real = real, act = act }); }
         internal static void CancelLater(Behaviour owner) { timers.RemoveAll(t => t.owner == (object)owner); }
 
         // Destroy

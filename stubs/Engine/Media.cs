@@ -109,6 +109,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1;
+        public AnimatorUpdateMode updateMode;
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         internal List<(string state, float seconds, string method)> events = new List<(string, float, string)>();
 
@@ -132,9 +133,11 @@ namespace UnityEngine
         {
             if (!isActiveAndEnabled || speed <= 0) return;
             foreach (var e in events.Where(e => e.state == state))
-                Engine.Later(this, e.seconds / speed, () => { if (isActiveAndEnabled) gameObject.SendMessage(e.method); });
+                Engine.Later(this, e.seconds / speed, () => { if (isActiveAndEnabled) gameObject.SendMessage(e.method); }, updateMode == AnimatorUpdateMode.UnscaledTime);
         }
     }
+
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
     public class Camera : Behaviour
     {

@@ -49,15 +49,17 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
+        public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         internal static void Advance(float step)
         {
             unscaledDeltaTime = step;
+            unscaledTime += step;
             deltaTime = Math.Min(step * timeScale, maximumDeltaTime);
             time += deltaTime;
         }
-        internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1; maximumDeltaTime = 1f / 3f; }
+        internal static void Reset() { time = 0; unscaledTime = 0; deltaTime = 0; timeScale = 1; maximumDeltaTime = 1f / 3f; }
     }
 
     public static class Input
