@@ -13,9 +13,13 @@ public abstract class Fresh : IDisposable
     protected Fresh()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
+        Environment.SetEnvironmentVariable("WEB_BASE_URL", Offline);
         Engine.Reset();
         Engine.ResourcesRoot = Path.Combine(Root, "src", "Resources");
     }
+
+    /// <summary>A port where nothing listens: every web request fails at once, as offline.</summary>
+    public const string Offline = "http://127.0.0.1:9";
 
     public static string Root
     {
