@@ -13,7 +13,7 @@ using Xunit;
 /// <summary>The scripts that go to the web, against stubs/server (started once, in-process) and then offline.</summary>
 public class WebTests : Fresh, IDisposable
 {
-    static readonly Lazy<string> server = new Lazy<string>(() =>
+    internal static readonly Lazy<string> server = new Lazy<string>(() =>
     {
         int port = FreePort();
         MethodInfo main = Type.GetType("Server, Server").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);

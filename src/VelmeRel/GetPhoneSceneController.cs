@@ -2,8 +2,8 @@
  * Drives an intro and a phone-number screen for a subscription service. Start shows the intro, or
  * leaves the phone entry open when no number is stored, or finishes at once. OK validates the
  * typed number, stores it through Alraren and sends a subscribe request. Escape goes back from
- * phone entry to the intro, or asks to quit. InIntro is set in Start and is never cleared in this
- * class.
+ * phone entry to the intro, or asks to quit. InIntro is set in Start and cleared when the scene
+ * ends.
  */
 using System;
 using UnityEngine;
@@ -51,6 +51,11 @@ namespace VelmeRel
 				IntroReallyDone();
 			}
         }
+
+		void OnDestroy()
+		{
+			InIntro = false;
+		}
 
 		void IntroReallyDone()
 		{
@@ -128,6 +133,7 @@ namespace VelmeRel
 			if (!Alraren.HasPhoneNumber)
 			{
 				introWindow.Deactivate();
+				phoneSectionGameObject.SetActive(true);
 				return;
 			}
 

@@ -55,6 +55,7 @@ namespace VelmeRel {
             const string url = "https://api.timezonedb.com/v2.1/get-time-zone?key=YOUR_TIMEZONEDB_API_KEY&format=json&by=zone&zone=Asia/Tehran";
             WWW www = new WWW(url);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error)) { if (onError != null) onError(www.error); yield break; }
             var html = www.text;
             string year = html.Substring(html.IndexOf("formatted") + 12, 4);
             string month = html.Substring(html.IndexOf("formatted") + 17, 2);
