@@ -56,7 +56,8 @@ public static class MenuBuilder
         for (int w = 0; w < 5; w++)
         {
             var week = B.Make<WeekScript>("Week" + (w + 1), content.transform, false);
-            week.MyButton = B.Many(FirstLevel[w + 1] - FirstLevel[w], k => Level(FirstLevel[w] + k, k, week.transform));
+            int count = FirstLevel[w + 1] - FirstLevel[w];
+            week.MyButton = B.Many(count, k => Level(FirstLevel[w] + k, k, k == count - 1, week.transform));
             map.Weeks[w] = week.gameObject;
             map.WeekScripts[w] = week;
             all.AddRange(week.MyButton);
@@ -120,8 +121,8 @@ public static class MenuBuilder
         };
     }
 
-    /// <summary>A level button on the map: stars, gems, the hard half's stars and gems, crown and lock.</summary>
-    static LevelsButtonScript Level(int n, int k, Transform week)
+    /// <summary>A level button on the map: stars, gems, a concert's hard half's stars and gems, crown and lock.</summary>
+    static LevelsButtonScript Level(int n, int k, bool concert, Transform week)
     {
         var b = B.Make<LevelsButtonScript>("Level" + n, week);
         Transform t = b.transform;
@@ -137,9 +138,9 @@ public static class MenuBuilder
         b.StarObj = B.Many(3, i => B.Img(p + "Star" + (i + 1), t).gameObject);
         b.GemObjParent = B.Many(3, i => B.Obj(p + "GemSlot" + (i + 1), t));
         b.GemObj = B.Many(3, i => B.Img(p + "Gem" + (i + 1), b.GemObjParent[i].transform).gameObject);
-        b.ExtraConcertStarObjParent = B.Many(3, i => B.Obj(p + "HardStarSlot" + (i + 1), t));
+        b.ExtraConcertStarObjParent = B.Many(3, i => B.Obj(p + "HardStarSlot" + (i + 1), t, concert));
         b.ExtraConcertStarObj = B.Many(3, i => B.Img(p + "HardStar" + (i + 1), b.ExtraConcertStarObjParent[i].transform).gameObject);
-        b.ExtraConcertGemObjParent = B.Many(3, i => B.Obj(p + "HardGemSlot" + (i + 1), t));
+        b.ExtraConcertGemObjParent = B.Many(3, i => B.Obj(p + "HardGemSlot" + (i + 1), t, concert));
         b.ExtraConcertGemObj = B.Many(3, i => B.Img(p + "HardGem" + (i + 1), b.ExtraConcertGemObjParent[i].transform).gameObject);
         b.CrownObj = B.Img(p + "Crown", t).gameObject;
         b.LockObj = b.LockImg = B.Img(p + "Lock", t).gameObject;

@@ -32,7 +32,7 @@ public class LevelsButtonScript : MonoBehaviour
     {
         UnlockAnim.SetActive(false);
         ActiveHalo.SetActive(false);
-        if (LevelManager.Instance.levels[LevelNumber - 1].Field == LevelField.Concert)
+        if (LevelManager.Instance.levels[LevelNumber - 1].Field != LevelField.Concert)
         {
             if (LevelManager.Instance.levels[LevelNumber - 1].Type == LevelType.Solo)
             {
