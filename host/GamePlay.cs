@@ -183,16 +183,20 @@ public static class GamePlayBuilder
         var c = B.Make<CharactersManager>("Characters", null);
         c.GangPos = new Vector3(3, 0, 5); c.VocalistPos = new Vector3(-3, 0, 5);
         var gang = B.Make<GangRefrenceCharacters>("Gang", null);
+        gang.gameObject.AddComponent<SpriteRenderer>().sprite = B.Sprite("Gang");
         gang.MyTonbaki = B.Anim(B.Obj("Tonbak", gang.transform));
         gang.MyVioloni = B.Anim(B.Obj("Violin", gang.transform));
         gang.MyAkardeoni = B.Anim(B.Obj("Accordion", gang.transform));
         c.GangPrefab = B.Asset(gang.gameObject);
         var singer = B.Make<VocalistRefrenceScript>("Vocalist", null);
         singer.MyVocalist = B.Anim(singer.gameObject);
-        singer.DahanObj = B.Obj("Mouth", singer.transform);
+        singer.gameObject.AddComponent<SpriteRenderer>().sprite = B.Sprite("Vocalist");
+        singer.DahanObj = B.Make<SpriteRenderer>("Mouth", singer.transform).gameObject;
+        singer.DahanObj.GetComponent<SpriteRenderer>().sprite = B.Sprite("Singing");
         c.VocalistPrefab = B.Asset(singer.gameObject);
         var santoori = B.Make<SantooriRefrenceCharacter>("Santoori", null);
         santoori.gameObject.tag = "Santoori";
+        santoori.gameObject.AddComponent<SpriteRenderer>().sprite = B.Sprite("Santoori");
         santoori.MyBody = B.Anim(B.Obj("Body", santoori.transform));
         santoori.MyLeftHand = B.Anim(B.Obj("LeftHand", santoori.transform));
         santoori.MyRightHand = B.Anim(B.Obj("RightHand", santoori.transform));
@@ -242,8 +246,8 @@ public static class GamePlayBuilder
         w.ConcertStarsBaseIamge = w.StarsBaseImage[3..];
         w.ConcertStars = w.Stars[3..];
         w.GemObj = B.Many(3, i => B.Obj("ConcertWinGemSlot" + (i + 1), t));
-        w.ConcertGemObj = B.Many(3, i => B.Obj("ConcertWinHardGemSlot" + (i + 1), t));
-        w.GemBaseImage = B.Many(6, i => B.Img("ConcertWin" + slot[i].Replace("Star", "Gem"), (i < 3 ? w.GemObj[i] : w.ConcertGemObj[i - 3]).transform));
+        // A slot holds its easy and hard gem: the page hides the slots of a level with fewer gems.
+        w.GemBaseImage = B.Many(6, i => B.Img("ConcertWin" + slot[i].Replace("Star", "Gem"), w.GemObj[i % 3].transform));
         w.Gems = B.Many(6, i => B.Anim(w.GemBaseImage[i].gameObject));
         w.ConcertGemBaseImage = w.GemBaseImage[3..];
         w.ConcertGems = w.Gems[3..];

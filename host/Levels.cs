@@ -1,5 +1,6 @@
 // The level data LevelManager carries in its inspector: five salons starting at levels 1, 9, 18, 27
-// and 36, each ending in a concert (two easy songs, then two hard ones), and level 46 the tutorial.
+// and 36, each ending in a concert (two easy songs, then two hard ones, the vocalist thanking the
+// audience between the halves), and level 46 the tutorial.
 // Note files are src/Resources/Notes/Level<n>.txt (concerts Level<n>_<song>.txt); the clips are
 // silent placeholders as long as each song.
 using UnityEngine;
@@ -11,8 +12,8 @@ public static class Levels
     // Per level: type (S solo, G gang, V gang with vocalist), requisite (N none, S star, K crown,
     // C coin: LevelRequisite's order) and RequisiteMin (stars, crowns, or coins a play costs).
     const string Table =
-        "SN0 SN0 GN0 SC100 VN0 GS6 VK1 SN0 " +
-        "SN0 GN0 VC150 SN0 GS20 VN0 SC150 GK2 GS30 " +
+        "SN0 SN0 GN0 SC100 VN0 GS6 VK1 VN0 " +
+        "SN0 GN0 VC150 SN0 GS20 VN0 SC150 GK2 VS30 " +
         "GN0 SN0 VC200 GS40 SN0 VN0 GK3 SC200 VC250 " +
         "VN0 SN0 GC250 VS60 SN0 GN0 VK5 SC300 VK6 " +
         "GN0 VN0 SC300 GS80 VN0 SN0 GC350 VK8 GS100 VS110 " +

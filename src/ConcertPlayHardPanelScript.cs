@@ -20,6 +20,7 @@ public class ConcertPlayHardPanelScript : MonoBehaviour
     {
         AuidoManager.Instance.StopAgainAgainAudio();
         GameScene.Instance.CurrentConcertLevel = ConcertLevel.Hard;
+        GameScene.Instance.SetNotsCount();
         GameScene.Instance.NextMusicConcert();
 
     }

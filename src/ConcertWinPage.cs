@@ -124,7 +124,7 @@ public class ConcertWinPage : MonoBehaviour
         {
             StarsBaseImage[i].sprite = UsedStarSprite;
         }
-        if (State == GemState.t0)
+        if (State == GemState.t3)
         {
             for (int i = 0; i < SavedGem; i++)
             {
@@ -198,7 +198,7 @@ public class ConcertWinPage : MonoBehaviour
 
     IEnumerator GemShow(float s)
     {
-        if (State == GemState.t0)
+        if (State == GemState.t3)
         {
             for (int i = 0; i < TakedGem; i++)
             {

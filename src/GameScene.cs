@@ -506,6 +506,7 @@ public class GameScene : MonoBehaviour
                             if (MatchMistake == 0)
                             {
                                 TakedCrown = true;
+                                LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Crown = true;
                             }
                             ChangeGameStates(GameStates.ConcertWin);
                         }

@@ -119,7 +119,7 @@ public class WinPagePanelScript : MonoBehaviour
         {
             StarsBaseImage[i].sprite = UsedStarSprite;
         }
-        if (State == GemState.t0)
+        if (State == GemState.t3)
         {
             for (int i = 0; i < SavedGem; i++)
             {
@@ -207,7 +207,7 @@ public class WinPagePanelScript : MonoBehaviour
     IEnumerator GemShow(float s)
     {
 
-        if (State == GemState.t0)
+        if (State == GemState.t3)
         {
 
             for (int i = 0; i < TakedGem; i++)

@@ -303,10 +303,10 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             GameObject copy = Copy(source.transform, null, map).gameObject;
             copy.name = source.name + "(Clone)";
-            copy.transform.localPosition = position ?? source.transform.position;
-            copy.transform.localRotation = position.HasValue ? rotation : source.transform.rotation;
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map, 0);
+            copy.transform.localPosition = position ?? source.transform.position;
+            copy.transform.localRotation = position.HasValue ? rotation : source.transform.rotation;
             Refresh(copy);
             return (Object)map[original];
         }
