@@ -9,8 +9,8 @@ using VelmeRel;
 public static class Managers
 {
     public const string Subscription = "santoori_daily_subscription";
-    public static readonly (string id, int value, int price)[] CoinItems = { ("santoori_coin_1", 2000, 5000), ("santoori_coin_2", 5000, 10000), ("santoori_coin_3", 12000, 20000) };
-    public static readonly (string id, int value, int price)[] GemItems = { ("santoori_gem_1", 10, 5000), ("santoori_gem_2", 30, 12000), ("santoori_gem_3", 80, 25000) };
+    public static readonly (string id, int value, int price)[] CoinItems = { ("coin_1", 2000, 5000), ("coin_2", 5000, 10000), ("coin_3", 12000, 20000) };
+    public static readonly (string id, int value, int price)[] GemItems = { ("gem_1", 10, 5000), ("gem_2", 30, 12000), ("gem_3", 80, 25000) };
     public static readonly string[] Songs = { "Song1", "Song2", "Song3" };
 
     public static GameObject Build(GameObject otherGames)
@@ -36,7 +36,7 @@ public static class Managers
         var shop = root.AddComponent<ShopManager>();
         shop.ValueRatio = shop.PriceRatio = shop.GemValueRatio = 1;
         shop.ShopMusics = Songs.Select(s => new ShopManager.StoreMusic { Name = s, Clip = B.Clip(s, 30) }).ToArray();
-        var songItems = Songs.Select((s, i) => (id: "santoori_music_" + (i + 1), value: i, price: 3000)).ToArray();
+        var songItems = Songs.Select((s, i) => (id: "music_" + (i + 1), value: i, price: 3000)).ToArray();
         shop.Items = CoinItems.Concat(GemItems).Concat(songItems)
             .Select(x => new ShopManager.Item { ItemId = x.id, Value = x.value, Price = x.price, Sprite = B.Sprite(x.id) }).ToArray();
         var store = root.AddComponent<StoreManager>();
@@ -53,7 +53,10 @@ public static class Managers
         ad.adSystems = new InterestialAdSystemBase[] { tapsell };
         var energy = root.AddComponent<EnergyManager>();
         energy.DivideLongValue = 100000; energy.EnergyMax = 100; energy.ReChargeTime = 120;
-        root.AddComponent<PortalManager>().FacebookPage = "https://facebook.example/santoori";
+        var portal = root.AddComponent<PortalManager>();
+        portal.FacebookPage = "https://facebook.example/game";
+        portal.PersianBundleIdentifier = portal.EnglishBundleIdentifier = "com.example.game";
+        portal.BazaarDeveloperId = "studio"; portal.AndroidPublisherName = portal.iOSDeveloperName = "Studio";
         root.AddComponent<CyvarexHelper>();
 
         var iap = root.AddComponent<CharkhooneIAP>();
@@ -63,7 +66,7 @@ public static class Managers
         alraren.waitOverlay = B.Txt("WaitOverlay", t, "Please wait...", false).gameObject;
         alraren.introText = new[] { "Welcome! Play the santoor with the orchestra.", "Hit each note as it reaches the line.", "Subscribe to play every level, free for the first 48 hours." };
         alraren.inviteText = "Invite a friend";
-        alraren.url = "https://alraren.example/santoori/";
+        alraren.url = "https://alraren.example/game/";
         HamrahAval(root.AddComponent<HamrahAval>(), t);
 
         var ui = root.AddComponent<UiManager>();
@@ -89,7 +92,7 @@ public static class Managers
 
         var syta = B.Make<SytaVelProduct>("SytaVel", t);
         syta.prefab = otherGames;
-        syta.bundleID = "com.sytavel.santoori";
+        syta.bundleID = "com.example.game";
         return B.Asset(root);
     }
 
@@ -176,7 +179,7 @@ public static class Managers
         B.Btn(m.BlitTab.transform, "MiniTickets OnCoinClick");
 
         var free = B.Make<FreeCoinPage>("FreeCoins", t, false);
-        free.TelegramLink = "santoori_channel";
+        free.TelegramLink = "game_channel";
         B.Txt("FreeCoinsText", free.transform, "500 coins for following us");
         free.TelegramTick = B.Img("TelegramTick", free.transform).gameObject;
         free.InstagramTick = B.Img("InstagramTick", free.transform).gameObject;

@@ -1,4 +1,5 @@
-// Scene 4 "Store": StoreScene and its four tabs (songs, coins, gems, tickets).
+// Scene 4 "Store": StoreScene and its four tabs (songs, coins, gems, tickets); links to more games, the rate
+// page and the social page (PortalManager on the managers prefab).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,20 +17,22 @@ public static class StoreBuilder
         var scroll = s.gameObject.AddComponent<ScrollRect>();
         scroll.content = s.MyContentTransform;
 
-        var songs = B.Make<StoreMusicTabScript>("Songs", content.transform, false);
+        var songs = B.Make<StoreMusicTabScript>("StoreSongs", content.transform, false);
         songs.MaxTimePlay = 10;
         songs.MyAudioSource = songs.gameObject.AddComponent<AudioSource>();
         for (int i = 0; i < Managers.Songs.Length; i++) Song(i, songs);
-        GameObject coins = B.Obj("Coins", content.transform, false);
+        GameObject coins = B.Obj("StoreCoins", content.transform, false);
         for (int i = 0; i < Managers.CoinItems.Length; i++) Managers.StoreButton(coins.transform, "StoreCoin" + (i + 1), StoreButtonScript.StoreItems.Coin, Managers.CoinItems[i].id);
-        GameObject gems = B.Obj("Gems", content.transform, false);
+        GameObject gems = B.Obj("StoreGems", content.transform, false);
         for (int i = 0; i < Managers.GemItems.Length; i++) Managers.StoreButton(gems.transform, "StoreGem" + (i + 1), StoreButtonScript.StoreItems.Gem, Managers.GemItems[i].id);
-        var tickets = B.Make<TicketStoreTab>("Tickets", content.transform, false);
+        var tickets = B.Make<TicketStoreTab>("StoreTickets", content.transform, false);
         tickets.MyScrollBar = scroll;
         B.Txt("TicketsText", tickets.transform, "50 tickets: 1 gem or 1000 coins");
-        B.Btn(tickets.transform, "Tickets OnGemClick");
-        B.Btn(tickets.transform, "Tickets OnCoinClick");
+        B.Btn(tickets.transform, "StoreTickets OnGemClick");
+        B.Btn(tickets.transform, "StoreTickets OnCoinClick");
         s.TabsObj = new[] { songs.gameObject, coins, gems, tickets.gameObject };
+        GameObject links = B.Obj("StoreLinks", t);
+        foreach (string b in new[] { "OpenMoreGames", "OpenRatePage", "OpenFacebookPage" }) B.Btn(links.transform, "Managers " + b);
     }
 
     static void Song(int i, StoreMusicTabScript tab)
@@ -37,7 +40,7 @@ public static class StoreBuilder
         string name = Managers.Songs[i];
         var b = B.Make<MusicButtonStoreScript>(name, tab.transform);
         b.Number = i;
-        b.ItemId = "santoori_music_" + (i + 1);
+        b.ItemId = "music_" + (i + 1);
         b.MyTab = tab;
         b.PanelImage = b.gameObject.AddComponent<Image>();
         b.ActiveColor = Color.white; b.DeactiveColor = new Color(0.5f, 0.5f, 0.5f, 1);

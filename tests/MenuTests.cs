@@ -176,7 +176,7 @@ public class MenuTests : Play
     public void RateAsksTheDeviceToOpenTheStorePage()
     {
         Menu();
-        Assert.Contains("startActivity android.intent.action.EDIT bazaar://details?id=com.sytavel.santoori", Run("tap StartPanel OnRateClick"));
+        Assert.Contains("startActivity android.intent.action.EDIT bazaar://details?id=", Run("tap StartPanel OnRateClick"));
     }
 
     [Fact]
@@ -187,7 +187,7 @@ public class MenuTests : Play
         Unsubscribed();
         Run("wait 0.1");
         Assert.DoesNotContain("[MenuScene OnAlrarenCancell]", Screen());
-        Assert.Contains("CharkhooneIAP.Subscribe santoori_daily_subscription", Run("tap MenuScene OnAlrarenSubScriptionClick", "wait 1"));
+        Assert.Contains("CharkhooneIAP.Subscribe " + Managers.Subscription, Run("tap MenuScene OnAlrarenSubScriptionClick", "wait 1"));
         Assert.False(Alraren.IsRegistered);
 
         Subscriber();

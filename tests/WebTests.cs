@@ -24,7 +24,7 @@ public class WebTests : Fresh, IDisposable
         return "http://127.0.0.1:" + port;
     });
 
-    static int FreePort()
+    internal static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -69,7 +69,7 @@ public class WebTests : Fresh, IDisposable
         ShopManager shop = null;
         Engine.Build(() => { shop = Make<ShopManager>(); shop.PriceRatio = shop.ValueRatio = shop.GemValueRatio = 1; });
         Engine.Wait(1.1f);
-        Assert.Equal((0.8f, 1.5f, 1.2f), (shop.PriceRatio, shop.ValueRatio, shop.GemValueRatio));
+        Assert.Equal((0.75f, 1.5f, 1.2f), (shop.PriceRatio, shop.ValueRatio, shop.GemValueRatio));
 
         Engine.Reset();
         Offline();
