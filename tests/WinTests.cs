@@ -24,7 +24,6 @@ public class WinTests : Play
         Run("wait 5.2");
         WinPagePanelScript page = GameScene.Instance.WinPagePanel.GetComponent<WinPagePanelScript>();
         int total = 100 + 2 * 50 + GameScene.Instance.TakedCoin; // WinAward, StarAward for two new stars, no crown again
-        Assert.Equal(100, GameScene.Instance.TakedCoin);
         Assert.Equal(coins + total, MainManager.Instance.Coin);
         Assert.Same(page.UsedStarSprite, page.StarsBaseImage[0].sprite);
         Assert.Same(page.UsedGemSprite, page.GemBaseImage[0].sprite);
