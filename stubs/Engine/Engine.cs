@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -24,7 +23,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal object wait;
         internal float due;
         internal int frame;
@@ -52,7 +50,6 @@ namespace UnityEngine
         /// <summary>Exceptions the scripts threw in messages and coroutines (logged, as Unity does).</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
         public static IEnumerable<GameObject> AllObjects { get { return Live().ToList(); } }
-        public static IReadOnlyList<string> SceneNames { get { return scenes.Select(s => s.name).ToList(); } }
 
         internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed && !g.transform.root.gameObject.asset); }
 
@@ -217,7 +214,7 @@ namespace UnityEngine
         // Coroutines, Invoke and delayed calls
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, routine = routine, method = routine?.GetType().Name };
+            var c = new Coroutine { owner = owner, routine = routine };
             if (routine == null) { c.done = true; return c; }
             if (!owner.gameObject.activeInHierarchy)
             {

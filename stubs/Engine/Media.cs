@@ -13,13 +13,11 @@ namespace UnityEngine
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
-        public FilterMode filterMode { get; set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         /// <summary>Nothing is rendered here: what is read stays blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
         public void Apply() { }
@@ -78,17 +76,14 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake;
+        public float volume = 1;
+        public bool loop;
         [NonSerialized] bool playing;
         [NonSerialized] float position;
         public bool isPlaying { get { return playing; } }
         public float time { get { return position; } set { position = value; } }
         public void Play() { playing = clip != null; }
         public void Stop() { playing = false; position = 0; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = clip != null; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
         internal void Advance(float step)
         {
@@ -117,11 +112,7 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
         public void SetTrigger(string name) { parameters[name] = true; Begin(name); }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void Play(string state) { Begin(state); }
 
         internal override void Switched(bool on)
         {
@@ -137,25 +128,17 @@ namespace UnityEngine
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
-        public static Camera main { get { return Engine.Live().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null); } }
         /// <summary>An orthographic camera's ray through a screen point, along +z.</summary>
         public Ray ScreenPointToRay(Vector3 p)
         {
             float unit = orthographicSize / (Screen.height / 2f);
             Vector3 c = transform.position;
             return new Ray(new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z), Vector3.forward);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            float unit = orthographicSize / (Screen.height / 2f);
-            Vector3 c = transform.position;
-            return new Vector3((w.x - c.x) / unit + Screen.width / 2f, (w.y - c.y) / unit + Screen.height / 2f, w.z - c.z);
         }
     }
 
@@ -174,8 +157,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -193,7 +174,7 @@ namespace UnityEngine
                 Vector3 o = ray.origin;
                 if (Math.Abs(o.x - c.x) > half.x || Math.Abs(o.y - c.y) > half.y || c.z + half.z < o.z) continue;
                 float d = Math.Max(0, c.z - half.z - o.z);
-                if (d <= maxDistance) hits.Add(new RaycastHit { collider = b, point = new Vector3(o.x, o.y, o.z + d), distance = d });
+                if (d <= maxDistance) hits.Add(new RaycastHit { collider = b, point = new Vector3(o.x, o.y, o.z + d) });
             }
             return hits.ToArray();
         }
@@ -204,7 +185,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
     }
 
     public class MeshRenderer : Renderer { }

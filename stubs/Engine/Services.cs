@@ -25,22 +25,20 @@ namespace UnityEngine
                 return Path.GetFullPath(string.IsNullOrEmpty(p) ? "persistent" : p);
             }
         }
-        public static int loadedLevel { get { return Engine.SceneIndex; } }
-        public static string loadedLevelName { get { return Engine.SceneIndex < 0 ? "" : Engine.SceneNames[Engine.SceneIndex]; } }
         public static void LoadLevel(int index) { Engine.LoadLevel(index); }
         public static void LoadLevel(string name) { Engine.LoadLevel(Engine.SceneByName(name)); }
         public static void Quit() { Console.WriteLine("Application.Quit"); Engine.QuitRequested = true; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
     }
 
-    public struct Resolution { public int width, height, refreshRate; }
+    public struct Resolution { public int width, height; }
 
     public static class Screen
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static float dpi { get { return 160; } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
@@ -68,7 +66,6 @@ namespace UnityEngine
         static Vector3? click;
         public static Vector3 mousePosition { get; private set; }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
 
         internal static void Press(KeyCode k) { pending.Add(k); }
         internal static void Click(Vector3 p) { click = p; pending.Add(KeyCode.Mouse0); }
@@ -86,7 +83,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) { return down.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
         public static bool GetKeyDown(string name) { return down.Contains(Parse(name)); }
-        public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         static KeyCode Parse(string name)
         {
             switch (name) { case "left": return KeyCode.LeftArrow; case "right": return KeyCode.RightArrow; case "up": return KeyCode.UpArrow; case "down": return KeyCode.DownArrow; }
@@ -98,7 +94,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return false; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Console.WriteLine(message); }
         public static void LogWarning(object message, Object context = null) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message, Object context = null) { Console.WriteLine("Error: " + message); }
     }
@@ -157,8 +152,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
-        public static void Save() { }
     }
 
     public static class Resources
@@ -178,33 +171,25 @@ namespace UnityEngine
             }
             return null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
     }
 
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     /// <summary>The request is made in the constructor (blocking); a coroutine that yields it resumes next frame.</summary>
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public string url { get; }
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             try
             {
                 var uri = new Uri(url);
@@ -217,7 +202,6 @@ namespace UnityEngine
                     if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 HttpResponseMessage response = client.Send(request);
                 bytes = response.Content.ReadAsByteArrayAsync().Result;
-                foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e) { error = e.GetBaseException().Message; }
@@ -228,13 +212,12 @@ namespace UnityEngine
     }
 
     /// <summary>Stands in for the device's Java side: each call is printed.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string className;
         internal readonly object[] args;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; this.args = args; }
         public void Call(string method, params object[] args) { Console.WriteLine(method + " " + string.Join(" ", args.Select(Show))); }
-        public T Call<T>(string method, params object[] args) { Call(method, args); return default; }
         public T CallStatic<T>(string method, params object[] args)
         {
             object o = typeof(T) == typeof(AndroidJavaObject) ? new AndroidJavaObject(className + "." + method, args) : null;
@@ -242,7 +225,6 @@ namespace UnityEngine
         }
         public T GetStatic<T>(string field) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(field) : default; }
         static string Show(object o) { return o is AndroidJavaObject j ? string.Join(" ", j.args.Select(Show)) : Convert.ToString(o); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

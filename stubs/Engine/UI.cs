@@ -5,23 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T>(T arg);
-
-    public class UnityEvent
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-    }
 
     public class UnityEvent<T>
     {
         readonly List<UnityAction<T>> calls = new List<UnityAction<T>>();
         public void AddListener(UnityAction<T> call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T arg) { foreach (UnityAction<T> c in calls.ToArray()) c(arg); }
     }
 }
@@ -29,7 +18,7 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
-    public class PointerEventData : BaseEventData { public Vector2 position, delta; }
+    public class PointerEventData : BaseEventData { }
     public interface IEventSystemHandler { }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
@@ -44,8 +33,6 @@ namespace UnityEngine.UI
     public class Graphic : EventSystems.UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
         public virtual void SetNativeSize() { }
     }
 
@@ -54,31 +41,21 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        public Sprite sprite, overrideSprite;
-        public float fillAmount = 1;
-        public bool preserveAspect;
+        public Sprite sprite;
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
+    public class RawImage : MaskableGraphic { }
 
     public class Selectable : EventSystems.UIBehaviour
     {
         public bool interactable = true;
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
@@ -94,26 +71,16 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public float value, size = 0.2f;
-    }
+    public class Scrollbar : Selectable { }
 
     public class InputField : Selectable
     {
         public string text = "";
-        public int characterLimit;
     }
 
     public class ScrollRect : EventSystems.UIBehaviour
     {
         public RectTransform content;
-        public float verticalNormalizedPosition = 1, horizontalNormalizedPosition;
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-        }
     }
 
     public class GraphicRaycaster : EventSystems.UIBehaviour { }
