@@ -30,7 +30,7 @@ public static class Game
     }
 
     /// <summary>The checkout: the folder holding Game.sln above the program or the working directory.</summary>
-    static string Root()
+    public static string Root()
     {
         foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
             for (var d = new DirectoryInfo(start); d != null; d = d.Parent)

@@ -15,21 +15,11 @@ public abstract class Fresh : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
         Environment.SetEnvironmentVariable("WEB_BASE_URL", Offline);
         Engine.Reset();
-        Engine.ResourcesRoot = Path.Combine(Root, "src", "Resources");
+        Engine.ResourcesRoot = Path.Combine(Game.Root(), "src", "Resources");
     }
 
     /// <summary>A port where nothing listens: every web request fails at once, as offline.</summary>
     public const string Offline = "http://127.0.0.1:9";
-
-    public static string Root
-    {
-        get
-        {
-            string d = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(d, "Game.sln"))) d = Path.GetDirectoryName(d);
-            return d;
-        }
-    }
 
     /// <summary>A behaviour on a new active object, its Awake and OnEnable sent.</summary>
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }
