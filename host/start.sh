@@ -9,10 +9,11 @@ dotnet build Game.sln -v q -nologo >&2
 export PERSISTENT_DATA_PATH="${PERSISTENT_DATA_PATH:-$PWD/persistent}"
 run() {
   port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
-  dotnet stubs/server/bin/Debug/net10.0/Server.dll "$port" > /dev/null &
+  exec 3< <(exec dotnet stubs/server/bin/Debug/net10.0/Server.dll "$port")
   trap "kill $! 2>/dev/null" EXIT
   export WEB_BASE_URL="http://127.0.0.1:$port"
-  until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.1; done
+  read -r _ <&3 # the server's "listening on 127.0.0.1:<port>"; its later output is dropped
+  cat <&3 > /dev/null &
   dotnet host/bin/Debug/net10.0/Host.dll
 }
 if [ "$(id -u)" = 0 ] && [ "${1:-}" != "--inside" ] && unshare -n true 2>/dev/null; then

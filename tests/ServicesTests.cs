@@ -28,11 +28,14 @@ public class ServicesTests : Play
     }
 
     [Fact]
-    public void APosterOfAnotherGameShowsBetweenReplaysAndBackPlaysOn()
+    public void APosterOfAnotherGameCachedAtTheFirstStartShowsBetweenReplaysAndBackPlaysOn()
     {
         Environment.SetEnvironmentVariable("WEB_BASE_URL", WebTests.server.Value);
         Subscriber();
         PlayerPrefs.SetInt("FirstPlayGame", 1);
+        Launch();
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(Data, "SytaVel")));
+        Engine.Reset();
         Launch(126);
         Run("tap StartPanel OnStartClick", "wait 2", "tap SalonSelector OnSalonClick 0", "wait 2", "tap Level1 OnLevelClick", "wait 1",
             "tap DifficultyDialog OnDifficultyClick 1", "wait 4", "tap StartPanel OnStartGameClick", "wait 1", "tap GamePlayPanel OnPauseClick");

@@ -193,7 +193,7 @@ namespace UnityEngine
             try
             {
                 var uri = new Uri(url);
-                if (uri.IsFile) { bytes = System.IO.File.ReadAllBytes(uri.LocalPath); return; }
+                if (uri.IsFile) { bytes = System.IO.File.ReadAllBytes(url.Substring("file://".Length)); return; }
                 string b = Environment.GetEnvironmentVariable("WEB_BASE_URL");
                 if (!string.IsNullOrEmpty(b)) uri = new Uri(b.TrimEnd('/') + uri.PathAndQuery);
                 var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
