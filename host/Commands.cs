@@ -65,6 +65,8 @@ public static class Commands
     {
         GameObject go = Find(name, method == "SetActive");
         if (go == null) return;
+        var buttons = Engine.AllObjects.Where(g => g.name == name + " " + method + (arg == null ? "" : " " + arg) && g.activeInHierarchy && g.GetComponent<Button>() != null).ToList();
+        if (buttons.Count > 0 && buttons.All(g => !g.GetComponent<Button>().enabled)) { Console.WriteLine("The button is disabled"); return; }
         foreach (object target in go.GetComponents<Component>().Append<object>(go))
         {
             MethodInfo m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
@@ -94,7 +96,7 @@ public static class Commands
     }
 
     /// <summary>What a person would see: texts, fields, buttons (as [object method arg], what tap takes),
-    /// images and sprites, in creation order.</summary>
+    /// images and sprites, in creation order; a disabled button is neither shown nor tapped.</summary>
     static void Screen()
     {
         foreach (GameObject go in Engine.AllObjects)
@@ -106,7 +108,7 @@ public static class Commands
             if (go.GetComponent<InputField>() != null) Console.WriteLine(go.name + ": [" + go.GetComponent<InputField>().text + "]");
             else if (go.GetComponent<Slider>() != null) Console.WriteLine(go.name + ": " + Show(go.GetComponent<Slider>().value));
             else if (text != null && text.enabled) { if (text.text != "") Console.WriteLine(go.name + ": " + text.text); }
-            else if (go.GetComponent<Button>() != null) Console.WriteLine("[" + go.name + "]");
+            else if (go.GetComponent<Button>() != null) { if (go.GetComponent<Button>().enabled) Console.WriteLine("[" + go.name + "]"); }
             else if (image != null && image.enabled) Console.WriteLine(go.name + Named(image.sprite));
             else if (sprite != null && sprite.enabled)
                 Console.WriteLine(go.name + Named(sprite.sprite) + " at x " + Show(go.transform.position.x) + ", z " + Show(go.transform.position.z));
@@ -120,7 +122,7 @@ public static class Commands
     static bool Hidden(Transform t)
     {
         for (; t != null; t = t.parent)
-            if (t.GetComponent<ShownByAnimator>() != null && !t.GetComponent<Animator>().GetBool("Show")) return true;
+            if (t.GetComponent<ShownByAnimator>() is ShownByAnimator s && t.GetComponent<Animator>().GetBool(s.Bool) != s.Seen) return true;
         return false;
     }
 }

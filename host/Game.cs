@@ -103,8 +103,31 @@ public static class B
 }
 
 /// <summary>Stands in for a show/hide clip: the object and its children are seen only while its Animator's
-/// "Show" bool is true (the header, its button and the black loading fade).</summary>
-public class ShownByAnimator : MonoBehaviour { }
+/// "Show" bool is true (the header, its button and the black loading fade), or Bool is Seen (a gang's
+/// instrument, seen while "Finish" is false).</summary>
+public class ShownByAnimator : MonoBehaviour
+{
+    public string Bool = "Show";
+    public bool Seen = true;
+}
+
+/// <summary>Stands in for a santoor hand's stroke clip: its Animator's "Play" trigger shows its image a moment.</summary>
+public class ShownOnPlay : MonoBehaviour
+{
+    float left;
+
+    void Update()
+    {
+        if (GetComponent<Animator>().GetBool("Play")) { GetComponent<Animator>().SetBool("Play", false); left = 0.25f; }
+        GetComponent<Image>().enabled = (left -= Time.deltaTime) > 0;
+    }
+}
+
+/// <summary>Stands in for a clip that ends with its object gone (Engine.AddClipEvent sends Hide): a level's lock opening.</summary>
+public class HiddenByClip : MonoBehaviour
+{
+    void Hide() { gameObject.SetActive(false); }
+}
 
 /// <summary>Stands in for a clip that ends by hiding its object: a miss mark, a gift, a header change.</summary>
 public class HideAfter : MonoBehaviour

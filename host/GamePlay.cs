@@ -184,9 +184,9 @@ public static class GamePlayBuilder
         c.GangPos = new Vector3(3, 0, 5); c.VocalistPos = new Vector3(-3, 0, 5);
         var gang = B.Make<GangRefrenceCharacters>("Gang", null);
         gang.gameObject.AddComponent<SpriteRenderer>().sprite = B.Sprite("Gang");
-        gang.MyTonbaki = B.Anim(B.Obj("Tonbak", gang.transform));
-        gang.MyVioloni = B.Anim(B.Obj("Violin", gang.transform));
-        gang.MyAkardeoni = B.Anim(B.Obj("Accordion", gang.transform));
+        gang.MyTonbaki = Instrument("Tonbak", gang.transform);
+        gang.MyVioloni = Instrument("Violin", gang.transform);
+        gang.MyAkardeoni = Instrument("Accordion", gang.transform);
         c.GangPrefab = B.Asset(gang.gameObject);
         var singer = B.Make<VocalistRefrenceScript>("Vocalist", null);
         singer.MyVocalist = B.Anim(singer.gameObject);
@@ -198,8 +198,25 @@ public static class GamePlayBuilder
         santoori.gameObject.tag = "Santoori";
         santoori.gameObject.AddComponent<SpriteRenderer>().sprite = B.Sprite("Santoori");
         santoori.MyBody = B.Anim(B.Obj("Body", santoori.transform));
-        santoori.MyLeftHand = B.Anim(B.Obj("LeftHand", santoori.transform));
-        santoori.MyRightHand = B.Anim(B.Obj("RightHand", santoori.transform));
+        santoori.MyLeftHand = Hand("LeftHand", santoori.transform);
+        santoori.MyRightHand = Hand("RightHand", santoori.transform);
+    }
+
+    static Animator Instrument(string name, Transform gang)
+    {
+        var shown = B.Img(name, gang).gameObject.AddComponent<ShownByAnimator>();
+        shown.Bool = "Finish";
+        shown.Seen = false;
+        return B.Anim(shown.gameObject);
+    }
+
+    static Animator Hand(string name, Transform santoori)
+    {
+        Image i = B.Img(name, santoori);
+        i.sprite = B.Sprite("Stroke");
+        i.enabled = false;
+        i.gameObject.AddComponent<ShownOnPlay>();
+        return B.Anim(i.gameObject);
     }
 
     static GameObject GemMark()

@@ -145,6 +145,8 @@ public static class MenuBuilder
         b.CrownObj = B.Img(p + "Crown", t).gameObject;
         b.LockObj = b.LockImg = B.Img(p + "Lock", t).gameObject;
         b.LockAnimator = B.Anim(b.LockObj);
+        b.LockObj.AddComponent<HiddenByClip>();
+        Engine.AddClipEvent(b.LockAnimator, "Open", 1, "Hide");
         b.UnlockAnim = B.Obj(p + "Unlocking", t);
         b.UnlockAnimator = B.Anim(b.UnlockAnim);
         b.ActiveHalo = B.Img(p + "Halo", t).gameObject;

@@ -182,17 +182,18 @@ public class GamePlayTests : Play
 
         Run("tap StartPanel OnStartGameClick");
         Assert.False(band.Violoni.GetBool("Finish"));
-        Run("key LeftArrow");
-        Assert.True(band.SantooriRightHand.GetBool("Play"));
-        Assert.False(band.SantooriLeftHand.GetBool("Play"));
-        Run("key LeftArrow");
-        Assert.True(band.SantooriLeftHand.GetBool("Play"));
+        string stroke = Run("key LeftArrow", "screen");
+        Assert.Contains("Violin\n", stroke);
+        Assert.Contains("RightHand (Stroke)", stroke);
+        Assert.DoesNotContain("LeftHand", stroke);
+        Assert.Contains("LeftHand (Stroke)", Run("key LeftArrow", "screen"));
         HitNotes(8); // the vocalist's first words: 7.5 s to 10.5 s
         Assert.Equal(4, band.Vocalist.GetInteger("Singing"));
         Assert.Contains("Mouth (Singing)", Screen());
 
         Run("tap GamePlayPanel OnPauseClick");
         Assert.True(band.Akardeoni.GetBool("Finish"));
+        Assert.DoesNotContain("Accordion", Screen());
         Run("tap Pause OnMainMenuClick", "wait 3");
         MainManager.Instance.LevelNumber = 3;
         Run("tap DifficultyDialog SetActive true", "tap DifficultyDialog OnDifficultyClick 1", "wait 3");

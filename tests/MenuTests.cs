@@ -43,8 +43,13 @@ public class MenuTests : Play
         Run("tap StartPanel OnStartClick", "wait 1", "tap SalonSelector OnSalonClick 1");
         Assert.Contains("NotEnoughTitle: Not enough gems", Screen());
 
+        MainManager.Instance.MyGem = 39; // the fourth salon's button is disabled while the second is locked
+        Run("tap Header OnBackPuzzClick", "tap SalonSelector OnSalonClick 3");
+        Assert.DoesNotContain("[SalonSelector OnSalonClick 3]", Screen());
+        Assert.Equal(39, MainManager.Instance.MyGem);
+
         MainManager.Instance.MyGem = 15;
-        Run("tap Header OnBackPuzzClick", "tap SalonSelector OnSalonClick 1");
+        Run("tap SalonSelector OnSalonClick 1");
         string salons = Screen();
         Assert.Equal(5, MainManager.Instance.MyGem);
         Assert.DoesNotContain("NotEnoughTitle", salons);

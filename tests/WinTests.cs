@@ -42,5 +42,6 @@ public class WinTests : Play
         Run("tap WinPage OnNextClick", "wait 3");
         Assert.Equal(2, Engine.SceneIndex);
         Assert.Contains("[Level7 OnLevelClick]", Screen());
+        Assert.DoesNotContain("Level7Lock", Run("wait 2", "screen"));
     }
 }
