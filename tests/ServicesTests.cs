@@ -35,7 +35,6 @@ public class ServicesTests : Play
         PlayerPrefs.SetInt("FirstPlayGame", 1);
         Launch();
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(Data, "SytaVel")));
-        Engine.Reset();
         Launch(126);
         Run("tap StartPanel OnStartClick", "wait 2", "tap SalonSelector OnSalonClick 0", "wait 2", "tap Level1 OnLevelClick", "wait 1",
             "tap DifficultyDialog OnDifficultyClick 1", "wait 4", "tap StartPanel OnStartGameClick", "wait 1", "tap GamePlayPanel OnPauseClick");
