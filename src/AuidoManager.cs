@@ -64,6 +64,8 @@ public class AuidoManager : MonoBehaviour {
 
 	private bool _checkSyncBool;
 
+	private Coroutine _backToIdle;
+
 	public Animator SyncAnimator;
 	
 	void Awake()
@@ -139,18 +141,18 @@ public class AuidoManager : MonoBehaviour {
 							SetRandomPos = true;
 						}
 						CharactersManager.Instance.VocalistDahan.SetActive (true);
-						StopAllCoroutines ();
+						if (_backToIdle != null) StopCoroutine (_backToIdle);
 						CharactersManager.Instance.Vocalist.SetInteger ("Singing", SetedPosInt);
 					} else {
 						RandomPos = UnityEngine.Random.Range (1, 6);
 						CharactersManager.Instance.VocalistDahan.SetActive (false);
-						StartCoroutine (WaitForBackToIdlePos (WaitToIdleVocalistTime));
+						_backToIdle = StartCoroutine (WaitForBackToIdlePos (WaitToIdleVocalistTime));
 					}
 				}
 				else
 				{
 					CharactersManager.Instance.VocalistDahan.SetActive (true);
-					StopAllCoroutines ();
+					if (_backToIdle != null) StopCoroutine (_backToIdle);
 					CharactersManager.Instance.Vocalist.SetInteger ("Singing", 4);
 					
 				}
@@ -168,7 +170,7 @@ public class AuidoManager : MonoBehaviour {
 		if (VocalistAreThanking) {
 			if (VocalistThanks[_lastVocalistThank].isPlaying) {
 				CharactersManager.Instance.VocalistDahan.SetActive (true);
-				StopAllCoroutines ();
+				if (_backToIdle != null) StopCoroutine (_backToIdle);
 				CharactersManager.Instance.Vocalist.SetInteger ("Singing", 4);
 			}
 			else
@@ -327,7 +329,7 @@ public class AuidoManager : MonoBehaviour {
 	{
 		int RandomNumber = LastRandomMistake;
 
-		while(RandomNumber == LastRandomMistake)
+		while(RandomNumber == LastRandomMistake && MistakeAudio.Length > 1)
 		{
 			 RandomNumber = Random.Range(0,MistakeAudio.Length);
 		}
@@ -361,7 +363,7 @@ public class AuidoManager : MonoBehaviour {
 	public void PlayVocalistThank()
 	{
 		int temp = Random.Range (0, VocalistThanks.Length);
-		while (temp == _lastVocalistThank) {
+		while (temp == _lastVocalistThank && VocalistThanks.Length > 1) {
 			 temp = Random.Range (0, VocalistThanks.Length);	
 		}
 

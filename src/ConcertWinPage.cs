@@ -211,7 +211,7 @@ public class ConcertWinPage : MonoBehaviour
                 }
             }
         }
-        else if (TakedGem > 0 && TakedGem > SavedGem - 1)
+        else if (TakedGem > 0 && TakedGem > SavedGem)
         {
             Gems[1].SetTrigger("Get");
 

@@ -245,7 +245,7 @@ public class ConverseManager : MonoBehaviour {
 				MyCharacters [CurrentId].Conversation.text = string.Empty;
 				MyCharacters [CurrentId].ConversationAnimator.SetBool ("Show", false);
 
-				if (IndexOfDilog < MyDialogs.Length - 1) {
+				if (IndexOfDilog < MyDialogs.Length) {
 
 					if (RightOrLeft (MyDialogs [IndexOfDilog].Pos) != CurrentPos) {
 						MyCharacters [CurrentId].CharacterAniamtor.SetBool ("Show", false);

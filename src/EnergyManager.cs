@@ -68,15 +68,15 @@ public class EnergyManager : MonoBehaviour {
 		else
 		{
 				return(
-				ConvertToHour((int)(120 - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))).ToString() +" : "+
-				    ConvertToSecond((int)(120 - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))).ToString()
+				ConvertToHour((int)(ReChargeTime - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))).ToString() +" : "+
+				    ConvertToSecond((int)(ReChargeTime - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))).ToString()
 				    ); 
 		}
 	}
 
 	public int CurrentTicketTime()
 	{
-		return((int)(120 - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))); 	
+		return((int)(ReChargeTime - (ConvertToSecond(System.DateTime.Now.Ticks) - LastEnergyDeliverTime))); 	
 	}
 
 	public int ConvertToHour(int s)

@@ -196,7 +196,7 @@ public class EventService : MonoBehaviour
 
     /// <summary>
     /// Decides from the cached MyDateTime, so it relies on an earlier ResyncWorldTime. The closed
-    /// paths assign the backing field directly, which leaves the canvas and page as they are.
+    /// paths hide the canvas and page.
     /// </summary>
     public void Show()
     {
@@ -222,19 +222,19 @@ public class EventService : MonoBehaviour
                 }
                 else
                 {
-                    _currentEventSystemState = EventSystemState.Hide;
+                    CurrentEventSystemState = EventSystemState.Hide;
                     EventDeactive.SetActive(false);
                 }
             }
             else
             {
-                _currentEventSystemState = EventSystemState.Hide;
+                CurrentEventSystemState = EventSystemState.Hide;
                 EventDeactive.SetActive(false);
             }
         }
         else
         {
-            _currentEventSystemState = EventSystemState.Hide;
+            CurrentEventSystemState = EventSystemState.Hide;
             EventDeactive.SetActive(false);
         }
     }

@@ -831,6 +831,10 @@ public class GameScene : MonoBehaviour
                         CanSeeVideoAds = false;
                     }
                 }
+                else
+                {
+                    CanSeeVideoAds = false;
+                }
             }
             else
             {

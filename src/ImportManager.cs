@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -104,7 +105,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevel.Line1PointTime.Add(float.Parse(l));
+				_myLevel.Line1PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -113,7 +114,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevel.Line2PointTime.Add(float.Parse(l));
+				_myLevel.Line2PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -122,7 +123,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevel.Line3PointTime.Add(float.Parse(l));
+				_myLevel.Line3PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -131,7 +132,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				float speed = float.Parse(l);
+				float speed = float.Parse(l, CultureInfo.InvariantCulture);
 				_myLevel.LevelSpeed = speed;
 			}
 			sr.Close();
@@ -179,7 +180,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevelCounter.Line1PointTime.Add(float.Parse(l));
+				_myLevelCounter.Line1PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -188,7 +189,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevelCounter.Line2PointTime.Add(float.Parse(l));
+				_myLevelCounter.Line2PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -197,7 +198,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				_myLevelCounter.Line3PointTime.Add(float.Parse(l));
+				_myLevelCounter.Line3PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
@@ -206,7 +207,7 @@ public class ImportManager : MonoBehaviour
 				{
 					break;
 				}
-				float speed = float.Parse(l);
+				float speed = float.Parse(l, CultureInfo.InvariantCulture);
 				_myLevelCounter.LevelSpeed = speed;
 			}
 			sr.Close();

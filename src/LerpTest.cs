@@ -26,7 +26,7 @@ public class LerpTest : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.A) && !ok)
+        if (Input.GetKeyDown(KeyCode.A) && !ok && MyPos.Count > 0)
         {
             c = a.position;
             ok = true;

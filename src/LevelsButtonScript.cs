@@ -146,7 +146,7 @@ public class LevelsButtonScript : MonoBehaviour
                 }
             }
 
-            for (int i = 1; i <= GemObj.Length; i++)
+            for (int i = 1; i <= ExtraConcertGemObj.Length; i++)
             {
                 if (LevelManager.Instance.levels[LevelNumber - 1].GemHardConcert >= i)
                 {
@@ -259,11 +259,11 @@ public class LevelsButtonScript : MonoBehaviour
 
     void Update()
     {
-           if (Input.GetKeyDown(KeyCode.F))
+           if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.F))
         {
             ShowUnlockAnimation();
         }
-        if (Input.GetKeyDown(KeyCode.E))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.E))
         {
             PlayAnimUnlock();
         }

@@ -298,7 +298,7 @@ public class MainManager : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.J))
+		if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.J))
 		{
 			MyGem += 100;
 			Coin += 1400;
@@ -310,7 +310,7 @@ public class MainManager : MonoBehaviour
 	{
 		string s = string.Empty;
 
-		if (totalSeconds > 3600)
+		if (totalSeconds >= 3600)
 		{
 			int hours = totalSeconds / 3600;
 			totalSeconds %= 3600;

@@ -99,7 +99,7 @@ public class MenuScene : MonoBehaviour
 	{
 		get
 		{
-			long Now = ConvertToSecond((int)DateTime.Now.Ticks);
+			long Now = ConvertToSecond(DateTime.Now.Ticks);
 			return (long)PlayerPrefs.GetInt("EventTimeFirstPart1", (int)(Now / DivideLongValue)) * DivideLongValue + PlayerPrefs.GetInt("EventTimeFirstPart2", (int)(Now % DivideLongValue));
 		}
 		set
@@ -113,7 +113,7 @@ public class MenuScene : MonoBehaviour
 	{
 		get
 		{
-			long Now = ConvertToSecond((int)DateTime.Now.Ticks);
+			long Now = ConvertToSecond(DateTime.Now.Ticks);
 			return (long)PlayerPrefs.GetInt("EventLastEnergyDeliverTimePart1", (int)(Now / DivideLongValue)) * DivideLongValue + PlayerPrefs.GetInt("EventLastEnergyDeliverTimePart2", (int)(Now % DivideLongValue));
 		}
 		set
@@ -180,11 +180,11 @@ public class MenuScene : MonoBehaviour
 
 		if (PlayerPrefs.GetInt("EventTimeFirstPart1") == 0)
 		{
-			TimeFirst = ConvertToSecond((int)DateTime.Now.Ticks);
+			TimeFirst = ConvertToSecond(DateTime.Now.Ticks);
 		}
 		if (PlayerPrefs.GetInt("EventLastEnergyDeliverTimePart1") == 0)
 		{
-			LastEnergyDeliverTime = ConvertToSecond((int)DateTime.Now.Ticks);
+			LastEnergyDeliverTime = ConvertToSecond(DateTime.Now.Ticks);
 		}
 
 		_canCheck = true;
@@ -292,6 +292,10 @@ public class MenuScene : MonoBehaviour
 	{
 		return s - ConvertToHour(s) * 60;
 	}
+	private long ConvertToSecond(long n)
+	{
+		return n / 10000000;
+	}
 	private int ConvertSecondToMinute(int n)
 	{
 		return n / 60;
@@ -375,7 +379,7 @@ public class MenuScene : MonoBehaviour
 
 	public int Check2()
 	{
-		var n = (int)((ConvertToSecond((int)DateTime.Now.Ticks) - LastEnergyDeliverTime) / ShowEvenetTime);
+		var n = (int)((ConvertToSecond(DateTime.Now.Ticks) - LastEnergyDeliverTime) / ShowEvenetTime);
 		LastEnergyDeliverTime += n * ShowEvenetTime;
 		return n;
 	}
@@ -383,13 +387,13 @@ public class MenuScene : MonoBehaviour
 
 	public int CheckStayTimr()
 	{
-		var n = (int)((ConvertToSecond((int)DateTime.Now.Ticks) - LastEnergyDeliverTime) / StayEventTime);
+		var n = (int)((ConvertToSecond(DateTime.Now.Ticks) - LastEnergyDeliverTime) / StayEventTime);
 		return n;
 	}
 
 	public int StayTime()
 	{
-		return StayEventTime - (int)(ConvertToSecond((int)DateTime.Now.Ticks) - LastEnergyDeliverTime);
+		return StayEventTime - (int)(ConvertToSecond(DateTime.Now.Ticks) - LastEnergyDeliverTime);
 	}
 
 	public void ShowEventPage()

@@ -53,6 +53,7 @@ public class PardeManager : MonoBehaviour
     public void OpenParde(float s = 1.0f)
     {
         {
+            MyAnimator.speed = s;
             MyAnimator.SetBool("Close", false);
         }
     }

@@ -37,7 +37,7 @@ public class PayCoinDialogScript : MonoBehaviour
 
 			if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Field!=LevelField.Concert)
 			{
-				if(!LevelManager.Instance.levels[MainManager.Instance.LevelNumber].UnLock)
+				if(MainManager.Instance.LevelNumber < LevelManager.Instance.levels.Length && !LevelManager.Instance.levels[MainManager.Instance.LevelNumber].UnLock)
 				{
 
 				if(!MainManager.Instance.EventMatch)

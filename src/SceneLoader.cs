@@ -285,6 +285,7 @@ public class SceneLoader : MonoBehaviour {
 
 	public void IAmDisable (int number)
 	{
+		_gamePlayFinishLoad = false;
 		if (number == 1) {
 			_uiLoaded = false;
 		} else {

@@ -22,6 +22,7 @@ public abstract class SectionScroller : MonoBehaviour {
     
     private Transform _parentTr = null;
     private SectionObj[] _sectionsArr;
+    private Coroutine _deactiveSelecting;
 
     public virtual void Awake() {
         _parentTr = new GameObject("ParentObj").transform;
@@ -41,9 +42,10 @@ public abstract class SectionScroller : MonoBehaviour {
                 if (!_touchedBefore) {
                     _moving = false;
                     _canSectionSelected = _touchedBefore = true;
-                    _startPos = _parentTr.position.x;
-                    _deltaPos = mouseOrTouchEvent.pos.x - _parentTr.position.x;
-                    StartCoroutine(iDeactiveSelecting());
+                    _startPos = _parentTr.localPosition.x;
+                    _deltaPos = mouseOrTouchEvent.pos.x - _parentTr.localPosition.x;
+                    if (_deactiveSelecting != null) StopCoroutine(_deactiveSelecting);
+                    _deactiveSelecting = StartCoroutine(iDeactiveSelecting());
                 }
                 break;
             case MouseOrTouchType.TouchingOrHold:
@@ -51,7 +53,7 @@ public abstract class SectionScroller : MonoBehaviour {
                     _parentTr.localPosition = new Vector3(Mathf.Min(Mathf.Max(_minPos, mouseOrTouchEvent.pos.x - _deltaPos), 0), 0, 0);
                     
                     if (_canSectionSelected) {
-                        if (Mathf.Abs(_startPos - _parentTr.position.x) > MaxMoveToSelect) {
+                        if (Mathf.Abs(_startPos - _parentTr.localPosition.x) > MaxMoveToSelect) {
                             _canSectionSelected = false;
                         }
                     }
@@ -59,11 +61,11 @@ public abstract class SectionScroller : MonoBehaviour {
                 break;
             case MouseOrTouchType.DetouchOrMouseUp:
             case MouseOrTouchType.Cancel:
-                if (Mathf.Abs(_startPos - _parentTr.position.x) > MinMoveToScroll) {
-                    _destPos = Mathf.Max(_minPos, ((int)(_parentTr.position.x / SpaceDistance) - (_startPos > _parentTr.position.x ? 1 : 0)) * SpaceDistance);
+                if (Mathf.Abs(_startPos - _parentTr.localPosition.x) > MinMoveToScroll) {
+                    _destPos = Mathf.Max(_minPos, ((int)(_parentTr.localPosition.x / SpaceDistance) - (_startPos > _parentTr.localPosition.x ? 1 : 0)) * SpaceDistance);
                 }
                 else {
-                    _destPos = Mathf.RoundToInt(_parentTr.position.x / SpaceDistance) * SpaceDistance;
+                    _destPos = Mathf.RoundToInt(_parentTr.localPosition.x / SpaceDistance) * SpaceDistance;
                 }
                 _moving = true;
                 _touchedBefore = false;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using VelmeRel;
 
@@ -182,7 +183,7 @@ public class ShopManager : MonoBehaviour
 
             // price ratio
             float newPriceRatio = 0;
-            if (float.TryParse(reader.ReadLine(), out newPriceRatio) && newPriceRatio > 0 && newPriceRatio <= 2)
+            if (float.TryParse(reader.ReadLine(), NumberStyles.Float, CultureInfo.InvariantCulture, out newPriceRatio) && newPriceRatio > 0 && newPriceRatio <= 2)
             {
                 PriceRatio = newPriceRatio;
                 if (Debug.isDebugBuild)
@@ -192,7 +193,7 @@ public class ShopManager : MonoBehaviour
             // value ratio
             float newValueRatio = 0;
             reader.ReadLine();
-            if (float.TryParse(reader.ReadLine(), out newValueRatio) && newValueRatio > 0 && newValueRatio <= 2)
+            if (float.TryParse(reader.ReadLine(), NumberStyles.Float, CultureInfo.InvariantCulture, out newValueRatio) && newValueRatio > 0 && newValueRatio <= 2)
             {
                 ValueRatio = newValueRatio;
                 if (Debug.isDebugBuild)
@@ -202,7 +203,7 @@ public class ShopManager : MonoBehaviour
             // jewel ratio
             float newJewelRatio = 0;
             reader.ReadLine();
-            if (float.TryParse(reader.ReadLine(), out newJewelRatio) && newJewelRatio > 0 && newJewelRatio <= 2)
+            if (float.TryParse(reader.ReadLine(), NumberStyles.Float, CultureInfo.InvariantCulture, out newJewelRatio) && newJewelRatio > 0 && newJewelRatio <= 2)
             {
                 GemValueRatio = newJewelRatio;
                 if (Debug.isDebugBuild)
@@ -217,6 +218,7 @@ public class ShopManager : MonoBehaviour
         else
         {
             Debug.Log("error fetching prices file, err=" + www.error);
+            www.Dispose();
         }
     }
 

@@ -17,6 +17,8 @@ public class TapsellShowDialog : MonoBehaviour {
             else {
                 GameScene.Instance.HideDialog();
                 UiManager.Instance.ShowSubDialog(SubDialogs.NoFinishTapsell);
+
+                AdManager.Instance.TapsellIsPlayed = false;
             }
         }
 	}

@@ -150,6 +150,9 @@ public class TouchDetecter : MonoBehaviour {
     
    void Update ()
    {
+       if (GameScene.Instance.CurrentGameState != GameStates.GamePlay) {
+           return;
+       }
        switch (MyLine) {
            case Line.Line1:
                if (Input.GetKeyDown(KeyCode.LeftArrow)) {

@@ -104,6 +104,9 @@ public class UiManager : MonoBehaviour
 			case SubDialogs.CongratsOnSubscribe:
 				MySubDilog.Hide();
 				break;
+			case SubDialogs.CannotConnectToServerToFetchTime:
+				MySubDilog.Hide();
+				break;
 		}
 		CurrentSubDialog = SubDialogs.None;
 	}

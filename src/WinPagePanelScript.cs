@@ -225,7 +225,7 @@ public class WinPagePanelScript : MonoBehaviour
         {
             if (TakedGem > 0)
             {
-                if (TakedGem > SavedGem - 1)
+                if (TakedGem > SavedGem)
                 {
                     Gems[1].SetTrigger("Get");
                     yield return new WaitForSeconds(s);

@@ -51,6 +51,13 @@ public class WorldTime : MonoBehaviour
         {
             var webtxt = www.text;
             var textTime = Regex.Match(webtxt, @"(?<=\btime="")[^""]*").Value;
+            if (textTime == "")
+            {
+                www.Dispose();
+                if (onError != null)
+                    onError("No time in the answer: " + webtxt);
+                yield break;
+            }
             // The time attribute is divided by 1000 and added as milliseconds, so it is read as
             // microseconds since 1970: 2,000,000 gives two seconds past the epoch.
             var double1970 = Convert.ToInt64(textTime) / 1000d;
@@ -63,5 +70,6 @@ public class WorldTime : MonoBehaviour
             if (onError != null)
                 onError(www.error);
         }
+        www.Dispose();
     }
 }

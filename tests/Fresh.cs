@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -20,6 +21,15 @@ public abstract class Fresh : IDisposable
 
     /// <summary>A port where nothing listens: every web request fails at once, as offline.</summary>
     public const string Offline = "http://127.0.0.1:9";
+
+    /// <summary>Runs the action as on a device whose locale writes decimals with a comma.</summary>
+    protected static void OnACommaLocale(Action action)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { action(); }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
 
     /// <summary>A behaviour on a new active object, its Awake and OnEnable sent.</summary>
     protected static T Make<T>(string name = null) where T : Component { return new GameObject(name ?? typeof(T).Name).AddComponent<T>(); }

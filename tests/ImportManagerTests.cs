@@ -13,8 +13,11 @@ public class ImportManagerTests : Fresh
         ImportManager import = Make<ImportManager>();
         LevelDetails read = null;
 
-        import.LoadLevel("Level", l => read = l);
-        Engine.Step();
+        OnACommaLocale(() =>
+        {
+            import.LoadLevel("Level", l => read = l);
+            Engine.Step();
+        });
 
         Assert.Equal(new[] { 0f, 1.5f, 3f }, read.Line1PointTime);
         Assert.Equal(new[] { 0f, 2f }, read.Line2PointTime);

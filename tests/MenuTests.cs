@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using VelmeRel;
 using Xunit;
@@ -209,6 +210,7 @@ public class MenuTests : Play
     public void TheEventCountsDownStaysHiddenOfflineAndItsPagePlaysAListedLevelForAGift()
     {
         Environment.SetEnvironmentVariable("WEB_BASE_URL", WebTests.server.Value);
+        long start = Now;
         Menu();
         Run("wait 2");
         int left = EventService.Instance.TimeToEvent;
@@ -220,8 +222,11 @@ public class MenuTests : Play
         Assert.DoesNotContain("[Managers ShowEventPage]", menu);
         Assert.DoesNotContain("[Managers ShowDeactive]", menu);
 
-        // What the event button (shown online) does: opens the event page.
-        Run("tap Managers ShowEventPage", "tap EventPage Accept", "wait 3");
+        // What the event button (shown online) does: opens the event page, which counts down the two
+        // hours the event stays from the menu's first start.
+        foreach (string page in new[] { Run("tap Managers ShowEventPage", "screen"), Run("wait 0.5", "screen") })
+            Assert.InRange(int.Parse(Regex.Match(page, @"EventStayTime: (\d+)").Groups[1].Value), 2 * 3600 - (Now - start), 2 * 3600);
+        Run("tap EventPage Accept", "wait 3");
         Assert.Equal(3, Engine.SceneIndex);
         Assert.Contains(MainManager.Instance.LevelNumber, new[] { 1, 2, 3, 9, 10, 18 });
         int coins = MainManager.Instance.Coin, gems = MainManager.Instance.MyGem;

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +45,7 @@ public class StoreTests : Play
         Assert.Contains("[MiniGem1 OnButtonClick]", Run("tap Header OnTabClick 3", "screen"));
         Assert.Contains("[MiniTickets OnGemClick]", Run("tap Header OnTabClick 2", "screen"));
         PlayerPrefs.SetInt("AlrarenRegisteredInServer", 0);
+        Run("key J");
         Assert.Equal((1100, 1, 100), (MainManager.Instance.Coin, MainManager.Instance.MyGem, EnergyManager.Instance.EnergyValue));
 
         string screen = Run("tap MiniTickets OnGemClick", "screen");
@@ -117,21 +116,10 @@ public class StoreTests : Play
     [Fact]
     public void APricesFileRatioCountsOnlyAboveZeroAndUpToTwo()
     {
-        var web = new HttpListener();
-        string url = "http://127.0.0.1:" + WebTests.FreePort() + "/";
-        web.Prefixes.Add(url);
-        web.Start();
-        web.BeginGetContext(r =>
-        {
-            HttpListenerContext c = web.EndGetContext(r);
-            c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("version 2\n0\nvalue ratio\n2\ngem ratio\n2.5\n"));
-            c.Response.Close();
-        }, null);
-        Environment.SetEnvironmentVariable("WEB_BASE_URL", url);
+        Environment.SetEnvironmentVariable("WEB_BASE_URL", WebTests.Answering("version 2\n0\nvalue ratio\n2\ngem ratio\n2.5\n"));
         ShopManager shop = null;
         Engine.Build(() => { shop = Make<ShopManager>(); shop.PriceRatio = shop.ValueRatio = shop.GemValueRatio = 1; });
         Engine.Wait(1.1f);
-        web.Close();
 
         Assert.Equal((1f, 2f, 1f), (shop.PriceRatio, shop.ValueRatio, shop.GemValueRatio));
     }

@@ -77,5 +77,15 @@ public class SubscriptionTests : Play
         Assert.Equal(gems + 2, MainManager.Instance.MyGem);
         Assert.Equal(SubDialogs.AlrarenReward, UiManager.Instance.CurrentSubDialog);
         Assert.Empty(Engine.Errors);
+
+        // Billing paid (set by this test alone): the start asks the time for the user's state and, offline,
+        // says it cannot connect; OK closes that.
+        Launch(0.1f);
+        CharkhooneIAP.Paid = true;
+        Run("wait 1.2");
+        Assert.Equal(SubDialogs.CannotConnectToServerToFetchTime, UiManager.Instance.CurrentSubDialog);
+        Run("tap SubDialog OnPositiveButtonClick");
+        Assert.DoesNotContain("[SubDialog OnPositiveButtonClick]", Screen());
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using SytaVel;
 using UnityEngine;
@@ -33,6 +34,23 @@ public class WebTests : Fresh, IDisposable
         return port;
     }
 
+    /// <summary>A web server on a free port that answers its first request with the given body (status 200); its URL.</summary>
+    internal static string Answering(string body)
+    {
+        var web = new HttpListener();
+        string url = "http://127.0.0.1:" + FreePort() + "/";
+        web.Prefixes.Add(url);
+        web.Start();
+        web.BeginGetContext(r =>
+        {
+            HttpListenerContext c = web.EndGetContext(r);
+            c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+            c.Response.Close();
+            web.Close();
+        }, null);
+        return url;
+    }
+
     public WebTests() { Environment.SetEnvironmentVariable("WEB_BASE_URL", server.Value); }
     static void Offline() { Environment.SetEnvironmentVariable("WEB_BASE_URL", "http://127.0.0.1:" + FreePort()); }
     void IDisposable.Dispose() { Environment.SetEnvironmentVariable("WEB_BASE_URL", null); Dispose(); }
@@ -51,13 +69,28 @@ public class WebTests : Fresh, IDisposable
         Engine.Step();
         Assert.Null(time);
         Assert.NotNull(error);
+
+        Environment.SetEnvironmentVariable("WEB_BASE_URL", Answering("<html>Service busy</html>"));
+        error = null;
+        global::WorldTime.Instance.FetchUctTime(t => time = t, e => error = e);
+        Engine.Step();
+        Assert.Null(time);
+        Assert.NotNull(error);
         Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void VelmeRelWorldTimeGivesTodaysDateInTehran()
     {
-        DateTime? today = null;
+        DateTime? today = null; string error = null;
+        Environment.SetEnvironmentVariable("WEB_BASE_URL", Answering("{\"status\":\"FAILED\",\"message\":\"Invalid API key.\"}"));
+        VelmeRel.WorldTime.GetTime(t => today = t, e => error = e);
+        Engine.Step();
+        Assert.Null(today);
+        Assert.NotNull(error);
+        Assert.Empty(Engine.Errors);
+
+        Environment.SetEnvironmentVariable("WEB_BASE_URL", server.Value);
         VelmeRel.WorldTime.GetTime(t => today = t);
         Engine.Step();
         Assert.Equal(TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Asia/Tehran").Date, today);
@@ -68,7 +101,7 @@ public class WebTests : Fresh, IDisposable
     {
         ShopManager shop = null;
         Engine.Build(() => { shop = Make<ShopManager>(); shop.PriceRatio = shop.ValueRatio = shop.GemValueRatio = 1; });
-        Engine.Wait(1.1f);
+        OnACommaLocale(() => Engine.Wait(1.1f));
         Assert.Equal((0.75f, 1.5f, 1.2f), (shop.PriceRatio, shop.ValueRatio, shop.GemValueRatio));
 
         Engine.Reset();

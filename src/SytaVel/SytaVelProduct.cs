@@ -190,7 +190,8 @@ namespace SytaVel
                     if (string.IsNullOrEmpty(www.error))
                     {
                         // Pivot (0,0) puts the sprite origin at its bottom-left corner.
-                        games[i].image = UnityEngine.Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                        Texture2D texture = www.texture;
+                        games[i].image = UnityEngine.Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                         IsReady = true;
                         loadedGames.Add(i);
                         if (isDebugEnabled)
@@ -211,9 +212,10 @@ namespace SytaVel
                     {
                         // The poster is saved as PNG whatever format was downloaded, and later
                         // runs read it from disk.
-                        SaveTextureToFile(www.texture, fileUrl);
+                        Texture2D texture = www.texture;
+                        SaveTextureToFile(texture, fileUrl);
 
-                        games[i].image = UnityEngine.Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                        games[i].image = UnityEngine.Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                         IsReady = true;
                         loadedGames.Add(i);
                         if (isDebugEnabled)

@@ -44,6 +44,8 @@ namespace VelmeRel {
                 StartCoroutine(_FetchUctTime(onDone, onError));
             } else {
                 var current2 = lastFetchedTime + span;
+                if (Debug.isDebugBuild)
+                    current2 += new TimeSpan(additionalDays, 0, 0, 0);
                 if (onDone != null)
                     onDone(current2);
             }
@@ -57,6 +59,7 @@ namespace VelmeRel {
             yield return www;
             if (!string.IsNullOrEmpty(www.error)) { if (onError != null) onError(www.error); yield break; }
             var html = www.text;
+            if (html.IndexOf("formatted") == -1) { if (onError != null) onError("No time in the answer: " + html); yield break; }
             string year = html.Substring(html.IndexOf("formatted") + 12, 4);
             string month = html.Substring(html.IndexOf("formatted") + 17, 2);
             string day = html.Substring(html.IndexOf("formatted") + 20, 2);
