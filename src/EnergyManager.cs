@@ -21,8 +21,8 @@ public class EnergyManager : MonoBehaviour {
 
 		set
 		{
-			PlayerPrefs.SetInt("TimeFirstPart1",(int)(value / (long)DivideLongValue));
-			PlayerPrefs.SetInt("TimeFirstPart2", (int)(value % (long)DivideLongValue));
+			PlayerPrefs.SetInt("TimeFirstPart1",(int)(value / DivideLongValue));
+			PlayerPrefs.SetInt("TimeFirstPart2", (int)(value % DivideLongValue));
 		}
 	}
 
@@ -35,8 +35,8 @@ public class EnergyManager : MonoBehaviour {
 		}
 		set
 		{
-			PlayerPrefs.SetInt("LastEnergyDeliverTimePart1",(int)(value / (long) DivideLongValue));
-			PlayerPrefs.SetInt("LastEnergyDeliverTimePart2", (int)(value % (long)DivideLongValue));
+			PlayerPrefs.SetInt("LastEnergyDeliverTimePart1",(int)(value / DivideLongValue));
+			PlayerPrefs.SetInt("LastEnergyDeliverTimePart2", (int)(value % DivideLongValue));
 		}
 	}
 
@@ -166,7 +166,7 @@ public class EnergyManager : MonoBehaviour {
 	
 	private long ConvertToSecond(long n)
 	{
-		return(n / 10000000);
+		return(n / System.TimeSpan.TicksPerSecond);
 	}
 
 	private int ConvertMinuteToSecond(int n)

@@ -101,7 +101,7 @@ public class EventService : MonoBehaviour
         // Example: if the hours elapsed since DateTime.MinValue leave 1.5 after % 4, TimeToEvent =
         // (4 - 1.5) * 3600 = 9000 seconds until the next block starts.
         var CurrentTime = obj - DateTime.MinValue;
-        TimeToEvent = ((int)(((double)4 - (CurrentTime.TotalHours % 4)) * 3600));
+        TimeToEvent = ((int)((4 - (CurrentTime.TotalHours % 4)) * 3600));
     }
 
     void Update()

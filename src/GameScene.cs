@@ -430,7 +430,7 @@ public class GameScene : MonoBehaviour
                 {
                     CanStopMusic = false;
                     AuidoManager.Instance.StopMusic();
-                    if ((int)LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Field == 0)
+                    if (LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Field == LevelField.Normal)
                     {
                         if (!MainManager.Instance.EventMatch)
                         {
@@ -471,7 +471,7 @@ public class GameScene : MonoBehaviour
                     else
                     {
                         ChangeGameStates(GameStates.ConcertPauseWin);
-                        if ((int)CurrentConcertLevel == 0)
+                        if (CurrentConcertLevel == ConcertLevel.Easy)
                         {
                             if (CurrentConcertMusicNumber < ConcertMaxMusics / 2 - 1)
                             {
@@ -931,7 +931,7 @@ public class GameScene : MonoBehaviour
     }
     public void SetNotsCount()
     {
-        if ((int)LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Field == 0)
+        if (LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Field == LevelField.Normal)
         {
             int r = CurrentLevel.Line1PointTime.Count + CurrentLevel.Line2PointTime.Count + CurrentLevel.Line3PointTime.Count - 3; ;
             MatchNotesCount = r;
@@ -939,7 +939,7 @@ public class GameScene : MonoBehaviour
         else
         {
             int temp = 0;
-            if ((int)(CurrentConcertLevel) == 0)
+            if (CurrentConcertLevel == ConcertLevel.Easy)
             {
                 for (int i = 0; i < LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length / 2; i++)
                 {

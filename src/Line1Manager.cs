@@ -95,7 +95,7 @@ public class Line1Manager : MonoBehaviour {
 
 	void PointCreator()
 	{
-		GameObject temp = Instantiate (PointPrefab,MakePos.position,MakePos.rotation) as GameObject;
+		GameObject temp = Instantiate (PointPrefab,MakePos.position,MakePos.rotation);
 
 		PointScript T_Script = temp.GetComponent<PointScript> ();
 

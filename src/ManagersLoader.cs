@@ -14,7 +14,7 @@ public class ManagersLoader : MonoBehaviour
 
         else
         {
-            GameObject iPrefab = Instantiate(ManagersPrefab) as GameObject;
+            GameObject iPrefab = Instantiate(ManagersPrefab);
             DontDestroyOnLoad(iPrefab);
             DontDestroyOnLoad(gameObject);
             Application.targetFrameRate = 60;

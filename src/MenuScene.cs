@@ -294,7 +294,7 @@ public class MenuScene : MonoBehaviour
 	}
 	private long ConvertToSecond(long n)
 	{
-		return n / 10000000;
+		return n / TimeSpan.TicksPerSecond;
 	}
 	private int ConvertSecondToMinute(int n)
 	{

@@ -48,7 +48,7 @@ public class PauseDialogScript : MonoBehaviour
 		if(EnergyManager.Instance.CanUseEnergy(10))
 		{
 
-			if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.Coin || LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==0)
+			if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.Coin || LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.None)
 			{
 				if(MainManager.Instance.Coin>=LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].RequisiteMin) 
 				{

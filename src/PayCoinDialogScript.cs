@@ -32,7 +32,7 @@ public class PayCoinDialogScript : MonoBehaviour
 		SeeVideoAdsButton.SetActive(false);
 		}
 
-		if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.Coin || LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==0)
+		if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.Coin || LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Requisite==LevelRequisite.None)
 		{
 
 			if(LevelManager.Instance.levels[MainManager.Instance.LevelNumber-1].Field!=LevelField.Concert)

@@ -31,7 +31,7 @@ public class Pool<T> : MonoBehaviour where T : Fish
 			}
 			else
 			{
-				items[i] = ((GameObject)GameObject.Instantiate(prefab)).GetComponent<T>();
+				items[i] = GameObject.Instantiate(prefab).GetComponent<T>();
 				items[i].name = nameFormat + i;
 			}
 			items[i].myGameObject = items[i].gameObject;

@@ -113,7 +113,7 @@ public class PortalManager : MonoBehaviour
         switch(MyPortal)
         {
 		    case PortalNames.Apple:
-            return (int)(System.DateTime.Now.Ticks / 864000000000L) > AppleReleaseDay;
+            return (int)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerDay) > AppleReleaseDay;
 
             case PortalNames.Bazaar:
             return IsBazaarReleasedVersion;
