@@ -210,8 +210,7 @@ public class AuidoManager : MonoBehaviour {
 	{
 		float temp = c;
 		temp = temp * 100;
-		float temp2 = Mathf.Round(temp);
-		return temp2 / 100;
+		return Mathf.Round(temp) / 100;
 	}
 	
 	public float Miangin(float[] m)

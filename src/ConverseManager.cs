@@ -199,8 +199,7 @@ public class ConverseManager : MonoBehaviour {
 		
 		WaitingForReaction = false;
 
-		char[] _mChar = converse.ToCharArray();
-		StartCoroutine (WaitForCanShowChar (_mChar, label));
+		StartCoroutine (WaitForCanShowChar (converse.ToCharArray(), label));
 
 	}
 

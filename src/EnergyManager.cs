@@ -86,8 +86,7 @@ public class EnergyManager : MonoBehaviour {
 
 	public int ConvertToSecond(int s)
 	{
-		int temp = s - ConvertToHour(s) * 60;
-		return temp;
+		return s - ConvertToHour(s) * 60;
 	}
 
 	private long _nowTime;

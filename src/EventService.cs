@@ -100,8 +100,7 @@ public class EventService : MonoBehaviour
     {
         // Example: if the hours elapsed since DateTime.MinValue leave 1.5 after % 4, TimeToEvent =
         // (4 - 1.5) * 3600 = 9000 seconds until the next block starts.
-        var CurrentTime = obj - DateTime.MinValue;
-        TimeToEvent = ((int)((4 - (CurrentTime.TotalHours % 4)) * 3600));
+        TimeToEvent = ((int)((4 - ((obj - DateTime.MinValue).TotalHours % 4)) * 3600));
     }
 
     void Update()
@@ -143,10 +142,9 @@ public class EventService : MonoBehaviour
     {
         if (AdManager.Instance.HasConnection())
         {
-            var CurrentTime = t - DateTime.MinValue;
             // The window is the first half of each four-hour block: a remainder of 1.9 hours is
             // open, and 2.0 is closed.
-            if ((CurrentTime.TotalHours % 4) < 2)
+            if (((t - DateTime.MinValue).TotalHours % 4) < 2)
             {
                 return true;
             }
@@ -204,8 +202,7 @@ public class EventService : MonoBehaviour
         {
             if (CurrentEventState == EventState.Availbe)
             {
-                var CurrentTime = MyDateTime - DateTime.MinValue;
-                if ((CurrentTime.TotalHours % 4) < 2)
+                if (((MyDateTime - DateTime.MinValue).TotalHours % 4) < 2)
                 {
                     if (EventUsedThisMatch == false)
                     {
@@ -259,8 +256,7 @@ public class EventService : MonoBehaviour
         }
         if (AdManager.Instance.HasConnection())
         {
-            var CurrentTime = t - DateTime.MinValue;
-            if ((CurrentTime.TotalHours % 4) < 2)
+            if (((t - DateTime.MinValue).TotalHours % 4) < 2)
             {
                 if (EventUsedThisMatch == false)
                 {

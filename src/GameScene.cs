@@ -569,9 +569,7 @@ public class GameScene : MonoBehaviour
     #region Other
     public float ConvertTwoNumber(float s)
     {
-        float temp = s * 100;
-        float t = Mathf.Round(temp);
-        return t / 100;
+        return Mathf.Round(s * 100) / 100;
     }
     #endregion
     #region Concert
@@ -933,8 +931,7 @@ public class GameScene : MonoBehaviour
     {
         if (LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Field == LevelField.Normal)
         {
-            int r = CurrentLevel.Line1PointTime.Count + CurrentLevel.Line2PointTime.Count + CurrentLevel.Line3PointTime.Count - 3; ;
-            MatchNotesCount = r;
+            MatchNotesCount = CurrentLevel.Line1PointTime.Count + CurrentLevel.Line2PointTime.Count + CurrentLevel.Line3PointTime.Count - 3;
         }
         else
         {
@@ -979,13 +976,11 @@ public class GameScene : MonoBehaviour
     {
         int temp = t * 100 / MatchNotesCount;//درصد
         int temp2 = temp * 695 / 100;//پیکسل
-        int temp3 = 35 + temp2;
-        return temp3;
+        return 35 + temp2;
     }
     public int DarsadMoveAzAll()
     {
-        int temp = GoodMovesCounter * 100 / MatchNotesCount;//درصد
-        return temp;
+        return GoodMovesCounter * 100 / MatchNotesCount;//درصد
     }
     public void HealthRefresh()
     {

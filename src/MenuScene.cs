@@ -200,8 +200,7 @@ public class MenuScene : MonoBehaviour
 
 	void Timeaction(DateTime obj)
 	{
-		TimeSpan ta = obj - DateTime.MinValue;
-		TimeToEvent = (int)((4 - (ta.TotalHours) % 4) * 3600);
+		TimeToEvent = (int)((4 - ((obj - DateTime.MinValue).TotalHours) % 4) * 3600);
 	}
 
 	public void ChangePanel(Panels s)
@@ -387,8 +386,7 @@ public class MenuScene : MonoBehaviour
 
 	public int CheckStayTimr()
 	{
-		var n = (int)((ConvertToSecond(DateTime.Now.Ticks) - LastEnergyDeliverTime) / StayEventTime);
-		return n;
+		return (int)((ConvertToSecond(DateTime.Now.Ticks) - LastEnergyDeliverTime) / StayEventTime);
 	}
 
 	public int StayTime()
