@@ -149,9 +149,9 @@ public class ConcertWinPage : MonoBehaviour
         MainManager.Instance.Coin += TakedCoin;
     }
 
-    private void Timeaction(System.DateTime obj)
+    private void Timeaction(System.DateTime time)
     {
-        EventService.Instance.EventShowService(obj);
+        EventService.Instance.EventShowService(time);
     }
 
     void Update()

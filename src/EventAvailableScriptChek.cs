@@ -11,9 +11,9 @@ public class EventAvailableScriptChek : MonoBehaviour {
         WorldTime.Instance.FetchUctTime(Timeaction);
     }
 
-    private void Timeaction(System.DateTime obj)
+    private void Timeaction(System.DateTime time)
     {
-        if (EventService.Instance.check(obj))
+        if (EventService.Instance.check(time))
         {
             G.SetActive(true);
         }

@@ -96,11 +96,11 @@ public class EventService : MonoBehaviour
         WorldTime.Instance.FetchUctTime(Timeaction);
     }
 
-    private void Timeaction(DateTime obj)
+    private void Timeaction(DateTime time)
     {
         // Example: if the hours elapsed since DateTime.MinValue leave 1.5 after % 4, TimeToEvent =
         // (4 - 1.5) * 3600 = 9000 seconds until the next block starts.
-        TimeToEvent = ((int)((4 - ((obj - DateTime.MinValue).TotalHours % 4)) * 3600));
+        TimeToEvent = ((int)((4 - ((time - DateTime.MinValue).TotalHours % 4)) * 3600));
     }
 
     void Update()
@@ -133,9 +133,9 @@ public class EventService : MonoBehaviour
         EventTimer.text = MainManager.Instance.GetTimeString(TimeToEvent);
         _timeEventBool = false;
     }
-    private void EventTimeaction(DateTime obj)
+    private void EventTimeaction(DateTime time)
     {
-        EventShowService(obj);
+        EventShowService(time);
     }
 
     public bool check(DateTime t)
@@ -170,10 +170,10 @@ public class EventService : MonoBehaviour
             WorldTime.Instance.FetchUctTime(SetTime, null);
     }
 
-    private void SetTime(DateTime obj)
+    private void SetTime(DateTime time)
     {
-        Debug.Log(obj);
-        MyDateTime = obj;
+        Debug.Log(time);
+        MyDateTime = time;
         CurrentEventState = EventState.Availbe;
     }
 

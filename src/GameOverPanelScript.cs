@@ -25,9 +25,9 @@ public class GameOverPanelScript : MonoBehaviour
         }
     }
 
-    private void Timeaction(System.DateTime obj)
+    private void Timeaction(System.DateTime time)
     {
-        EventService.Instance.EventShowService(obj);
+        EventService.Instance.EventShowService(time);
     }
 
     public void OnTryAgainClick()

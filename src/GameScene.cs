@@ -296,9 +296,9 @@ public class GameScene : MonoBehaviour
         ConcertMaxMusics = LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length;
         MatchNumber = 0;
         CurrentMistake = 9;
-        ImportManager.Instance.LoadLevel(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[CurrentConcertMusicNumber], (obj) =>
+        ImportManager.Instance.LoadLevel(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[CurrentConcertMusicNumber], (loadedLevel) =>
         {
-            if (obj != null)
+            if (loadedLevel != null)
             {
                 CurrentLevel = ImportManager.Instance.ImportData();
                 LevelIsLoaded = true;
@@ -596,9 +596,9 @@ public class GameScene : MonoBehaviour
         AuidoManager.Instance.ImportMusic();
         StopAllCoroutinesGameScene();
         CurrentMistake = 9;
-        ImportManager.Instance.LoadLevel(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[CurrentConcertMusicNumber], (obj) =>
+        ImportManager.Instance.LoadLevel(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[CurrentConcertMusicNumber], (loadedLevel) =>
         {
-            if (obj != null)
+            if (loadedLevel != null)
             {
                 CurrentLevel = ImportManager.Instance.ImportData();
                 LevelIsLoaded = true;
@@ -940,11 +940,11 @@ public class GameScene : MonoBehaviour
             {
                 for (int i = 0; i < LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length / 2; i++)
                 {
-                    ImportManager.Instance.CounterPoints(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[i], (obj) =>
+                    ImportManager.Instance.CounterPoints(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[i], (pointsCount) =>
                     {
-                        if (obj != 0)
+                        if (pointsCount != 0)
                         {
-                            temp += obj;
+                            temp += pointsCount;
                         }
                         if (temp > MatchNotesCount)
                         {
@@ -957,11 +957,11 @@ public class GameScene : MonoBehaviour
             {
                 for (int i = LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length / 2; i < LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length; i++)
                 {
-                    ImportManager.Instance.CounterPoints(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[i], (obj) =>
+                    ImportManager.Instance.CounterPoints(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName[i], (pointsCount) =>
                     {
-                        if (obj != 0)
+                        if (pointsCount != 0)
                         {
-                            temp += obj;
+                            temp += pointsCount;
                         }
                         if (temp > MatchNotesCount)
                         {
@@ -1010,9 +1010,9 @@ public class GameScene : MonoBehaviour
     }
     #endregion 
     #region AppPause
-    void OnApplicationPause(bool o)
+    void OnApplicationPause(bool paused)
     {
-        if (o && CurrentGameState == GameStates.GamePlay)
+        if (paused && CurrentGameState == GameStates.GamePlay)
         {
             ChangeGameStates(GameStates.Pause);
             ChangePauseStates(PauseStates.MenuPause);

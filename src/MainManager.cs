@@ -235,18 +235,18 @@ public class MainManager : MonoBehaviour
         StoreManager.Instance.PurchaseItem("santoori_daily_subscription");
     }
 
-    private void Alraren_OnReward(int obj)
+    private void Alraren_OnReward(int rewardCount)
     {
         Instance.UnlimitedEdition = true;
         Instance.AdsDontShow = true;
-        Instance.MyGem += obj * RewardGem;
-        Instance.Coin += obj * RewardCoin;
+        Instance.MyGem += rewardCount * RewardGem;
+        Instance.Coin += rewardCount * RewardCoin;
         UiManager.Instance.ShowSubDialog(SubDialogs.AlrarenReward);
     }
 
-    private void Alraren_OnMessage(Messages obj)
+    private void Alraren_OnMessage(Messages message)
     {
-        switch (obj)
+        switch (message)
         {
             case Messages.None:
                 break;

@@ -198,9 +198,9 @@ public class MenuScene : MonoBehaviour
 		}
 	}
 
-	void Timeaction(DateTime obj)
+	void Timeaction(DateTime time)
 	{
-		TimeToEvent = (int)((4 - ((obj - DateTime.MinValue).TotalHours) % 4) * 3600);
+		TimeToEvent = (int)((4 - ((time - DateTime.MinValue).TotalHours) % 4) * 3600);
 	}
 
 	public void ChangePanel(Panels s)
@@ -355,9 +355,9 @@ public class MenuScene : MonoBehaviour
 		_timeEventBool = false;
 	}
 
-	void EventTimeaction(DateTime obj)
+	void EventTimeaction(DateTime time)
 	{
-		EventShowService(obj);
+		EventShowService(time);
 	}
 
 	IEnumerator WaitForCheck(float s)

@@ -44,9 +44,9 @@ public class SalonSelectorPanelScript : MonoBehaviour
         SalonsContentRectTransform.anchoredPosition = ActivePosition;
     }
 
-    private void Timeaction(DateTime obj)
+    private void Timeaction(DateTime time)
     {
-        EventService.Instance.EventShowService(obj);
+        EventService.Instance.EventShowService(time);
     }
 
     public void OnDisable()

@@ -39,9 +39,9 @@ public class StartPanelScript : MonoBehaviour
             OnExitClick();
     }
 
-    private void Timeaction(DateTime obj)
+    private void Timeaction(DateTime time)
     {
-        EventService.Instance.EventShowService(obj);
+        EventService.Instance.EventShowService(time);
     }
 
     public void OnStartClick()

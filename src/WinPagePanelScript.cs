@@ -151,9 +151,9 @@ public class WinPagePanelScript : MonoBehaviour
     /// Forwards a fetched time to EventService; its Action&lt;DateTime&gt; shape matches the onDone
     /// callback of WorldTime.FetchUctTime.
     /// </summary>
-    private void Timeaction(DateTime obj)
+    private void Timeaction(DateTime time)
     {
-        EventService.Instance.EventShowService(obj);
+        EventService.Instance.EventShowService(time);
     }
 
     void Update()
