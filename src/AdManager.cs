@@ -192,16 +192,16 @@ public class AdManager : MonoBehaviour {
     /// cases: on the non-skippable path without internet only the NoInternet dialog appears, and
     /// when only a skippable ad is ready nothing happens.
     /// </summary>
-    public void ShowVideoAd(TapsellType t, AdForThing a, Action<bool> Succes)
+    public void ShowVideoAd(TapsellType adType, AdForThing adFor, Action<bool> Succes)
     {
-        switch (t)
+        switch (adType)
         {
             case TapsellType.NonSkippable:
                 if (HasConnection())
                 {
                     if (TapsellIsAvailableNonSkippable)
                     {
-                        ShowTapsellNS(a ,(obj) => 
+                        ShowTapsellNS(adFor ,(obj) => 
                         {
 
                             Succes(obj);
@@ -223,7 +223,7 @@ public class AdManager : MonoBehaviour {
                     Zoori = true;
                     if (TapsellIsAvailableSkippable)
                     {
-                        ShowTapsellS(a, (obj) => 
+                        ShowTapsellS(adFor, (obj) => 
                         {
                             Succes(obj);                       
                         });
@@ -232,7 +232,7 @@ public class AdManager : MonoBehaviour {
                     {
                         // TryAgain requests are never served by adPlay, and Succes is not called
                         // for them on this path.
-                        if(a != AdForThing.TryAgain)
+                        if(adFor != AdForThing.TryAgain)
                         {
                             // The rewarded adPlay variant is preferred over the non-rewarded one.
                             if(AdPlayIsAvailable)
@@ -251,7 +251,7 @@ public class AdManager : MonoBehaviour {
 
         }
         // Set after the show call; the adPlay callbacks read it when the ad finishes.
-        CurrentAdForThings = a;
+        CurrentAdForThings = adFor;
     }
     public void ShowSytaVel()
     {

@@ -215,16 +215,16 @@ public class AuidoManager : MonoBehaviour {
 	
 	public float Miangin(float[] m)
 	{
-		float temp = 0;
+		float max = 0;
 		
-		for(int a = 0 ; a < m.Length ; a++)
+		for(int i = 0 ; i < m.Length ; i++)
 		{ 
-			if(temp < m[a])
+			if(max < m[i])
 			{
-				temp = m[a];
+				max = m[i];
 			}
 		}
-		return temp;
+		return max;
 	}
 
 	public void ImportMusic()
@@ -263,9 +263,9 @@ public class AuidoManager : MonoBehaviour {
 				if (LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime.Length > 0) 
 				{
 						SpeackingTime = new LevelManager.VocalSpeacking[LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime [MatchMode].MyVocal.Length];
-						for (int a = 0; a < LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime [MatchMode].MyVocal.Length; a++) {
+						for (int i = 0; i < LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime [MatchMode].MyVocal.Length; i++) {
 
-							SpeackingTime [a] = LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime [MatchMode].MyVocal [a];
+							SpeackingTime [i] = LevelManager.Instance.levels [MainManager.Instance.LevelNumber - 1].MySpeackingTime [MatchMode].MyVocal [i];
 
 						}
 
@@ -353,21 +353,21 @@ public class AuidoManager : MonoBehaviour {
 
 	public void PlayEncour()
 	{
-		int temp = Random.Range(0,Encours.Length);
+		int encourIndex = Random.Range(0,Encours.Length);
 
-		Encours[temp].Play();
+		Encours[encourIndex].Play();
 
 	}
 
 	public void PlayVocalistThank()
 	{
-		int temp = Random.Range (0, VocalistThanks.Length);
-		while (temp == _lastVocalistThank && VocalistThanks.Length > 1) {
-			 temp = Random.Range (0, VocalistThanks.Length);	
+		int thankIndex = Random.Range (0, VocalistThanks.Length);
+		while (thankIndex == _lastVocalistThank && VocalistThanks.Length > 1) {
+			 thankIndex = Random.Range (0, VocalistThanks.Length);	
 		}
 
-		_lastVocalistThank = temp;
-		VocalistThanks [temp].Play ();
+		_lastVocalistThank = thankIndex;
+		VocalistThanks [thankIndex].Play ();
 		VocalistAreThanking = true;
 	}
 

@@ -203,22 +203,22 @@ public class ConverseManager : MonoBehaviour {
 
 	}
 
-	IEnumerator WaitForCanShowChar(char[] mChar , int l)
+	IEnumerator WaitForCanShowChar(char[] mChar , int label)
 	{
 		StartCoroutine(CanTap(0.5f));
 		for (int a = 0; a < mChar.Length; a++) {
 
 			yield return new WaitForSeconds (ShowCharDelay);
-			TextShowChracter[l] += mChar [a];
-			MyCharacters [l].Conversation.text = RTLService.RTL.GetText (TextShowChracter[l],RTLService.RTL.NumberFormat.LOCALE,false,25);
+			TextShowChracter[label] += mChar [a];
+			MyCharacters [label].Conversation.text = RTLService.RTL.GetText (TextShowChracter[label],RTLService.RTL.NumberFormat.LOCALE,false,25);
 			if (Taped)
 			{
 				Taped = false;
-				TextShowChracter[l] = string.Empty;
+				TextShowChracter[label] = string.Empty;
 				for (int c = 0; c < mChar.Length; c++) {
-					TextShowChracter[l] += mChar [c];
+					TextShowChracter[label] += mChar [c];
 				}
-				MyCharacters [l].Conversation.text = RTLService.RTL.GetText (TextShowChracter[l],RTLService.RTL.NumberFormat.LOCALE,false,25);
+				MyCharacters [label].Conversation.text = RTLService.RTL.GetText (TextShowChracter[label],RTLService.RTL.NumberFormat.LOCALE,false,25);
 				break;
 				}
 		}

@@ -15,8 +15,8 @@ public class EnergyManager : MonoBehaviour {
 	{
 		get
 		{
-			long x = ConvertToSecond(System.DateTime.Now.Ticks);
-			return PlayerPrefs.GetInt("TimeFirstPart1",(int)(x / DivideLongValue)) * (long)DivideLongValue + PlayerPrefs.GetInt("TimeFirstPart2",(int)(x % DivideLongValue));
+			long nowSeconds = ConvertToSecond(System.DateTime.Now.Ticks);
+			return PlayerPrefs.GetInt("TimeFirstPart1",(int)(nowSeconds / DivideLongValue)) * (long)DivideLongValue + PlayerPrefs.GetInt("TimeFirstPart2",(int)(nowSeconds % DivideLongValue));
 		}
 
 		set
@@ -29,8 +29,8 @@ public class EnergyManager : MonoBehaviour {
 	public long LastEnergyDeliverTime{
 		get
 		{
-			long x = ConvertToSecond(System.DateTime.Now.Ticks);
-			return PlayerPrefs.GetInt("LastEnergyDeliverTimePart1",(int)(x / DivideLongValue)) * (long)DivideLongValue + PlayerPrefs.GetInt("LastEnergyDeliverTimePart2",(int)(x % DivideLongValue));
+			long nowSeconds = ConvertToSecond(System.DateTime.Now.Ticks);
+			return PlayerPrefs.GetInt("LastEnergyDeliverTimePart1",(int)(nowSeconds / DivideLongValue)) * (long)DivideLongValue + PlayerPrefs.GetInt("LastEnergyDeliverTimePart2",(int)(nowSeconds % DivideLongValue));
 
 		}
 		set
@@ -139,12 +139,12 @@ public class EnergyManager : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(s);
 		_canCheck = true;
-		int temp = Check2 ();
+		int recharges = Check2 ();
 
-		if (temp > 0) {
+		if (recharges > 0) {
 			if (EnergyValue < EnergyMax) {
-				if (EnergyValue + temp <= EnergyMax) {
-					AddEnergy (temp);
+				if (EnergyValue + recharges <= EnergyMax) {
+					AddEnergy (recharges);
 				} else {
 					EnergyValue = EnergyMax;
 				}
@@ -156,11 +156,11 @@ public class EnergyManager : MonoBehaviour {
 	public int Check2()
 	{
 
-		int temp = (int)((ConvertToSecond (System.DateTime.Now.Ticks) - LastEnergyDeliverTime) / ReChargeTime);
+		int recharges = (int)((ConvertToSecond (System.DateTime.Now.Ticks) - LastEnergyDeliverTime) / ReChargeTime);
 
-		LastEnergyDeliverTime += temp * ReChargeTime;
+		LastEnergyDeliverTime += recharges * ReChargeTime;
 
-		return temp;
+		return recharges;
 	}
 	
 	private long ConvertToSecond(long n)
@@ -178,14 +178,14 @@ public class EnergyManager : MonoBehaviour {
 		return n / 60;
 	}
 
-	public void AddEnergy(int a)
+	public void AddEnergy(int amount)
 	{
-		EnergyValue += a;
+		EnergyValue += amount;
 	}
 
-	public bool CanUseEnergy(int a)
+	public bool CanUseEnergy(int amount)
 	{
-		if(EnergyValue-a >= 0)
+		if(EnergyValue-amount >= 0)
 		{
 			return true;
 		}
@@ -194,9 +194,9 @@ public class EnergyManager : MonoBehaviour {
 		return false;
 	}
 
-	public void UseEnergy(int a)
+	public void UseEnergy(int amount)
 	{
-		EnergyValue -= a;
+		EnergyValue -= amount;
 	}
 
 }

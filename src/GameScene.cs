@@ -707,9 +707,9 @@ public class GameScene : MonoBehaviour
     }
     void PointCreator(int Line, float MyPointTime, bool CreateAward = false)
     {
-        PointScript temp = MyPointPool[Line - 1].GetFreeItem();
-        temp.Activate();
-        temp.MyTime = MyPointTime;
+        PointScript point = MyPointPool[Line - 1].GetFreeItem();
+        point.Activate();
+        point.MyTime = MyPointTime;
         #region Award
         if (CreateAward)
         {
@@ -721,16 +721,16 @@ public class GameScene : MonoBehaviour
             {
                 CurrentAward = AwardType.Coin;
             }
-            temp.ThisAward = true;
-            temp.MyAwardType = CurrentAward;
+            point.ThisAward = true;
+            point.MyAwardType = CurrentAward;
         }
         else
         {
-            temp.ThisAward = false;
+            point.ThisAward = false;
         }
 
         #endregion
-        StartCoroutine(DeactivePoints(3f, temp));
+        StartCoroutine(DeactivePoints(3f, point));
     }
     IEnumerator DeactivePoints(float s, PointScript p)
     {
@@ -935,7 +935,7 @@ public class GameScene : MonoBehaviour
         }
         else
         {
-            int temp = 0;
+            int notesTotal = 0;
             if (CurrentConcertLevel == ConcertLevel.Easy)
             {
                 for (int i = 0; i < LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].FileName.Length / 2; i++)
@@ -944,11 +944,11 @@ public class GameScene : MonoBehaviour
                     {
                         if (pointsCount != 0)
                         {
-                            temp += pointsCount;
+                            notesTotal += pointsCount;
                         }
-                        if (temp > MatchNotesCount)
+                        if (notesTotal > MatchNotesCount)
                         {
-                            MatchNotesCount = temp;
+                            MatchNotesCount = notesTotal;
                         }
                     });
                 }
@@ -961,11 +961,11 @@ public class GameScene : MonoBehaviour
                     {
                         if (pointsCount != 0)
                         {
-                            temp += pointsCount;
+                            notesTotal += pointsCount;
                         }
-                        if (temp > MatchNotesCount)
+                        if (notesTotal > MatchNotesCount)
                         {
-                            MatchNotesCount = temp;
+                            MatchNotesCount = notesTotal;
                         }
                     });
                 }
@@ -974,9 +974,9 @@ public class GameScene : MonoBehaviour
     }
     public int DarsadMoveNav(int t)
     {
-        int temp = t * 100 / MatchNotesCount;//درصد
-        int temp2 = temp * 695 / 100;//پیکسل
-        return 35 + temp2;
+        int percent = t * 100 / MatchNotesCount;//درصد
+        int pixels = percent * 695 / 100;//پیکسل
+        return 35 + pixels;
     }
     public int DarsadMoveAzAll()
     {

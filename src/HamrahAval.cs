@@ -101,10 +101,10 @@ public class HamrahAval : MonoBehaviour {
 
 
     IEnumerator IESubscribe(System.Action<bool> done , System.Action<string> error) {
-        using (WWW hs_get = new WWW(Subscribeurl)) {
-            yield return hs_get;
-            if (string.IsNullOrEmpty(hs_get.error)) {
-                ReturnMessage = hs_get.text;
+        using (WWW www = new WWW(Subscribeurl)) {
+            yield return www;
+            if (string.IsNullOrEmpty(www.error)) {
+                ReturnMessage = www.text;
                 Debug.Log(ReturnMessage);
                 if (!string.IsNullOrEmpty(ReturnMessage)) {
                     ShowConfirmpanel();
@@ -117,9 +117,9 @@ public class HamrahAval : MonoBehaviour {
             }
             else {
                 Debug.Log("Error : ");
-                Debug.Log(hs_get.error);
+                Debug.Log(www.error);
                 done(false);
-                error(hs_get.error);
+                error(www.error);
             }
         }
     }
@@ -127,10 +127,10 @@ public class HamrahAval : MonoBehaviour {
     IEnumerator Purchase(string item, System.Action<bool> done, System.Action<string> error) {
         Purchaseurl += "&sku=" + item;
         Debug.Log(Purchaseurl);
-        using (WWW hs_get = new WWW(Purchaseurl)) {
-            yield return hs_get;
-            if (string.IsNullOrEmpty(hs_get.error)) {
-                ReturnMessage = hs_get.text;
+        using (WWW www = new WWW(Purchaseurl)) {
+            yield return www;
+            if (string.IsNullOrEmpty(www.error)) {
+                ReturnMessage = www.text;
                 Debug.Log(ReturnMessage);
                 if (!string.IsNullOrEmpty(ReturnMessage)) {
                     ShowPuConfirmpanel();
@@ -144,9 +144,9 @@ public class HamrahAval : MonoBehaviour {
             }
             else {
                 Debug.Log("Error : ");
-                Debug.Log(hs_get.error);
+                Debug.Log(www.error);
                 done.Invoke(false);
-                error(hs_get.error);
+                error(www.error);
             }
         }
     }
@@ -185,17 +185,17 @@ public class HamrahAval : MonoBehaviour {
                     int pos = ReturnMessage.IndexOf("Subscribed");
                         pos = ReturnMessage.IndexOf(":", pos) + 2;   
                     int pos2 = ReturnMessage.IndexOf(",", pos) - 1;
-                    string Lower = ReturnMessage.Substring(pos, 4);
-                    if (Lower == "True") {
+                    string value = ReturnMessage.Substring(pos, 4);
+                    if (value == "True") {
                         IsSubscribed(true);
                     }
                     else {
                         IsSubscribed(false);
                     }
                     pos = ReturnMessage.IndexOf("regex_operator") + 18;
-                    Lower = ReturnMessage.Substring(pos, 3);
-                    Debug.Log(Lower);
-                    if (Lower == "mci")
+                    value = ReturnMessage.Substring(pos, 3);
+                    Debug.Log(value);
+                    if (value == "mci")
                         IsHamrahAval(true);
                     else IsHamrahAval(false);
                 }
@@ -221,11 +221,11 @@ public class HamrahAval : MonoBehaviour {
                 ReturnMessage = www.text;
                 Debug.Log(ReturnMessage);
                 if (!string.IsNullOrEmpty(ReturnMessage)) {
-                    int a = ReturnMessage.IndexOf("status") + 10 ;
-                    int b = ReturnMessage.IndexOf("}", a) - 1 ;
-                    string c = ReturnMessage.Substring(a , b - a);
-                    Debug.Log(c);
-                    if (c == "consumed") {
+                    int start = ReturnMessage.IndexOf("status") + 10 ;
+                    int end = ReturnMessage.IndexOf("}", start) - 1 ;
+                    string result = ReturnMessage.Substring(start , end - start);
+                    Debug.Log(result);
+                    if (result == "consumed") {
                         Debug.Log("Confirmed");
                         done(true);
                     }
@@ -309,9 +309,9 @@ public class HamrahAval : MonoBehaviour {
                     Subscribe(PhoneNumber, OndoneConfrim, PuError);
                 }
                 else {
-                    int a = text.IndexOf("Subscribed");
-                    a = text.IndexOf(":", a) + 3;
-                    Result = text.Substring(a, 4);
+                    int subscribedPos = text.IndexOf("Subscribed");
+                    subscribedPos = text.IndexOf(":", subscribedPos) + 3;
+                    Result = text.Substring(subscribedPos, 4);
                     if (Result == "True") {
                         Debug.Log("Confirmed");
                         OndoneConfrim(true);

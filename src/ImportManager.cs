@@ -50,7 +50,7 @@ public class ImportManager : MonoBehaviour
 	public LevelDetails _myLevelCounter;
 	public LevelDetails BackUp;
 	private Action<LevelDetails> FinishMethod;
-	private Action<int> FN;
+	private Action<int> CountFinishMethod;
     private static ImportManager _reference = null;
 
     public static ImportManager Instance
@@ -85,9 +85,9 @@ public class ImportManager : MonoBehaviour
 
 	IEnumerator ReadFile(string levelName)
 	{
-		TextAsset tt = Resources.Load(levelName, typeof(TextAsset)) as TextAsset;
-		yield return tt;
-		if (!string.IsNullOrEmpty(tt.text))
+		TextAsset levelFile = Resources.Load(levelName, typeof(TextAsset)) as TextAsset;
+		yield return levelFile;
+		if (!string.IsNullOrEmpty(levelFile.text))
 		{
 			_myLevel.Name = levelName;
 			_myLevel.Line1PointTime.Clear();
@@ -96,43 +96,43 @@ public class ImportManager : MonoBehaviour
 			_myLevel.Line1PointTime.Add(0);
 			_myLevel.Line2PointTime.Add(0);
 			_myLevel.Line3PointTime.Add(0);
-			StringReader sr = new StringReader(tt.text);
-			string l;
+			StringReader sr = new StringReader(levelFile.text);
+			string line;
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevel.Line1PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevel.Line1PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevel.Line2PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevel.Line2PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevel.Line3PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevel.Line3PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				float speed = float.Parse(l, CultureInfo.InvariantCulture);
+				float speed = float.Parse(line, CultureInfo.InvariantCulture);
 				_myLevel.LevelSpeed = speed;
 			}
 			sr.Close();
@@ -150,18 +150,18 @@ public class ImportManager : MonoBehaviour
 		}
 	}
 
-	public void CounterPoints(string levelName, Action<int> LN)
+	public void CounterPoints(string levelName, Action<int> CountMethod)
 	{
 		StartCoroutine(ReadFileForCounter(levelName));
-		FN = LN;
+		CountFinishMethod = CountMethod;
 	}
 
 	IEnumerator ReadFileForCounter(string levelName)
 	{
-		TextAsset tt = Resources.Load(levelName, typeof(TextAsset)) as TextAsset;
-		yield return tt;
+		TextAsset levelFile = Resources.Load(levelName, typeof(TextAsset)) as TextAsset;
+		yield return levelFile;
 		
-		if (!string.IsNullOrEmpty(tt.text))
+		if (!string.IsNullOrEmpty(levelFile.text))
 		{
 			_myLevelCounter.Name = levelName;
 			_myLevelCounter.Line1PointTime.Clear();
@@ -170,58 +170,58 @@ public class ImportManager : MonoBehaviour
 			_myLevelCounter.Line1PointTime.Add(0);
 			_myLevelCounter.Line2PointTime.Add(0);
 			_myLevelCounter.Line3PointTime.Add(0);
-			StringReader sr = new StringReader(tt.text);
+			StringReader sr = new StringReader(levelFile.text);
             Debug.Log(sr);
-			string l;
+			string line;
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevelCounter.Line1PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevelCounter.Line1PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevelCounter.Line2PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevelCounter.Line2PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				_myLevelCounter.Line3PointTime.Add(float.Parse(l, CultureInfo.InvariantCulture));
+				_myLevelCounter.Line3PointTime.Add(float.Parse(line, CultureInfo.InvariantCulture));
 			}
 			while (true)
 			{
-				l = sr.ReadLine();
-				if (l.StartsWith("*"))
+				line = sr.ReadLine();
+				if (line.StartsWith("*"))
 				{
 					break;
 				}
-				float speed = float.Parse(l, CultureInfo.InvariantCulture);
+				float speed = float.Parse(line, CultureInfo.InvariantCulture);
 				_myLevelCounter.LevelSpeed = speed;
 			}
 			sr.Close();
-			int LCount = _myLevelCounter.Line1PointsNumber + _myLevelCounter.Line2PointsNumber + _myLevelCounter.Line3PointsNumber;
-			if (FN != null)
+			int pointsCount = _myLevelCounter.Line1PointsNumber + _myLevelCounter.Line2PointsNumber + _myLevelCounter.Line3PointsNumber;
+			if (CountFinishMethod != null)
 			{
-				FN(LCount);
+				CountFinishMethod(pointsCount);
 			}
 		}
 		else
 		{
-			if (FN != null)
+			if (CountFinishMethod != null)
 			{
-				FN(0);
+				CountFinishMethod(0);
 			}
 		}
 	}

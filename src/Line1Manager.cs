@@ -95,14 +95,14 @@ public class Line1Manager : MonoBehaviour {
 
 	void PointCreator()
 	{
-		GameObject temp = Instantiate (PointPrefab,MakePos.position,MakePos.rotation);
+		GameObject point = Instantiate (PointPrefab,MakePos.position,MakePos.rotation);
 
-		PointScript T_Script = temp.GetComponent<PointScript> ();
+		PointScript pointScript = point.GetComponent<PointScript> ();
 
-		T_Script.Button = myLb ;
+		pointScript.Button = myLb ;
 
-		T_Script.Note = myA ;
-		Destroy (temp,2.5f);
+		pointScript.Note = myA ;
+		Destroy (point,2.5f);
 
 	}
 

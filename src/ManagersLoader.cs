@@ -14,8 +14,8 @@ public class ManagersLoader : MonoBehaviour
 
         else
         {
-            GameObject iPrefab = Instantiate(ManagersPrefab);
-            DontDestroyOnLoad(iPrefab);
+            GameObject managers = Instantiate(ManagersPrefab);
+            DontDestroyOnLoad(managers);
             DontDestroyOnLoad(gameObject);
             Application.targetFrameRate = 60;
             Time.maximumDeltaTime = 1.0f/30.0f;

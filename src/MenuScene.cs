@@ -208,7 +208,7 @@ public class MenuScene : MonoBehaviour
 		StartCoroutine(WaitForChangePanel(0f, s));
 	}
 
-	IEnumerator WaitForChangePanel(float s, Panels s2)
+	IEnumerator WaitForChangePanel(float s, Panels panel)
 	{
 		yield return new WaitForSeconds(s);
 
@@ -216,7 +216,7 @@ public class MenuScene : MonoBehaviour
 		LevelSelectorPanel.SetActive(false);
 		SalonSelector.SetActive(false);
 
-		switch (s2)
+		switch (panel)
 		{
 			case Panels.Start:
 				CurrentPanel = Panels.Start;

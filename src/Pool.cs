@@ -47,11 +47,11 @@ public class Pool<T> : MonoBehaviour where T : Fish
 
 	public T GetFreeItem()
 	{
-		int count = 0;
+		int probes = 0;
 		// The search resumes after the last returned index and wraps to 1, so items[0] is never
 		// handed out. After loopCountLimit probes (10 by default) find no inactive item, it
 		// returns null.
-		while ((++count) <= loopCountLimit)
+		while ((++probes) <= loopCountLimit)
 		{
 			index ++;
 			if (index >= items.Length)
@@ -65,7 +65,7 @@ public class Pool<T> : MonoBehaviour where T : Fish
 			}
 		}
 		
-		Debug.LogError(name + " after " + count + " search couldn't find a inactive item", this);
+		Debug.LogError(name + " after " + probes + " search couldn't find a inactive item", this);
 		
 		return null;
 	}

@@ -80,24 +80,24 @@ public abstract class SectionScroller : MonoBehaviour {
     public virtual void Update() {
 		if (_moving) {
             if (_destPos < _parentTr.localPosition.x) {
-                float destSpeed = _parentTr.localPosition.x - ScrollSpeed * Time.deltaTime;
+                float nextPos = _parentTr.localPosition.x - ScrollSpeed * Time.deltaTime;
 
-                if (destSpeed < _destPos) {
-                    destSpeed = _destPos;
+                if (nextPos < _destPos) {
+                    nextPos = _destPos;
                     _moving = false;
                 }
 
-                _parentTr.localPosition = new Vector3(destSpeed, 0, 0);
+                _parentTr.localPosition = new Vector3(nextPos, 0, 0);
             }
             else {
-                float destSpeed = _parentTr.localPosition.x + ScrollSpeed * Time.deltaTime;
+                float nextPos = _parentTr.localPosition.x + ScrollSpeed * Time.deltaTime;
 
-                if (destSpeed > _destPos) {
-                    destSpeed = _destPos;
+                if (nextPos > _destPos) {
+                    nextPos = _destPos;
                     _moving = false;
                 }
 
-                _parentTr.localPosition = new Vector3(destSpeed, 0, 0);
+                _parentTr.localPosition = new Vector3(nextPos, 0, 0);
             }
 		}
     }

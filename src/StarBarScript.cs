@@ -230,18 +230,18 @@ public class StarBarScript : MonoBehaviour
 
     public void SaveGemData()
     {
-        int staredNum = 0;
+        int gemNum = 0;
 
         for (int i = 0; i < GemTaked.Length; i++)
         {
             if (GemTaked[i])
             {
-                staredNum++;
+                gemNum++;
             }
         }
         if (!ConcertCatch)
         {
-            LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Gems = staredNum;
+            LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Gems = gemNum;
             Debug.Log(MainManager.Instance.MyGem);
             Debug.Log(LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].Gems);
             Debug.Log(GemCashSave);
@@ -249,22 +249,22 @@ public class StarBarScript : MonoBehaviour
         }
         else
         {
-            GemEasyCatch = staredNum;
+            GemEasyCatch = gemNum;
         }
     }
 
     public void SaveGemHardConcertData()
     {
-        int staredNum = 0;
+        int gemNum = 0;
 
         for (int i = 0; i < GemTaked.Length; i++)
         {
             if (GemTaked[i])
             {
-                staredNum++;
+                gemNum++;
             }
         }
-        LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].GemHardConcert = staredNum;
+        LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].GemHardConcert = gemNum;
         MainManager.Instance.MyGem += (LevelManager.Instance.levels[MainManager.Instance.LevelNumber - 1].GemHardConcert - GemConcertCashSave);
         if (ConcertCatch)
         {

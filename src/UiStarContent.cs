@@ -20,8 +20,8 @@ public class UiStarContent : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	    Vector2 T = MyContent.anchoredPosition;
-	    T.y = 1480 - (1480 - ParentContent.anchoredPosition.y)/V - dif;
-	    MyContent.anchoredPosition = T;
+	    Vector2 contentPos = MyContent.anchoredPosition;
+	    contentPos.y = 1480 - (1480 - ParentContent.anchoredPosition.y)/V - dif;
+	    MyContent.anchoredPosition = contentPos;
 	}
 }

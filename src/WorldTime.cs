@@ -60,8 +60,8 @@ public class WorldTime : MonoBehaviour
             }
             // The time attribute is divided by 1000 and added as milliseconds, so it is read as
             // microseconds since 1970: 2,000,000 gives two seconds past the epoch.
-            var double1970 = Convert.ToInt64(textTime) / 1000d;
-            dtTime = new DateTime(1970, 1, 1).AddMilliseconds(double1970);
+            var millisecondsSince1970 = Convert.ToInt64(textTime) / 1000d;
+            dtTime = new DateTime(1970, 1, 1).AddMilliseconds(millisecondsSince1970);
             if (onDone != null)
                 onDone(dtTime);
         }
