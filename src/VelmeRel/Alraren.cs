@@ -12,7 +12,7 @@ namespace VelmeRel
         public CharkhooneIAP iap;
         public GameObject waitOverlay;
         public Markets Market;
-        private HamrahAval VassHAval;
+        private HamrahAval hamrahAval;
 
         [Multiline]
         public string[] introText;
@@ -270,7 +270,7 @@ namespace VelmeRel
         {
             if (Instance.Market == Markets.HamrahAval)
             {
-                Instance.VassHAval.UnSubscribe(PhoneNumber, done, error);
+                Instance.hamrahAval.UnSubscribe(PhoneNumber, done, error);
                 print("Market is Hamrah Aval");
             }
             else
@@ -333,7 +333,7 @@ namespace VelmeRel
             {
                 if(Instance.Market == Markets.HamrahAval)
                 {
-                    Instance.VassHAval.GetStatus(PhoneNumber, Subscribed, isHaval, StatError);
+                    Instance.hamrahAval.GetStatus(PhoneNumber, Subscribed, isHaval, StatError);
                     print("Get Status from Market Hamrah Aval");
                 }
                 else StartCoroutine(_IsUserRegistered(OnDone));
@@ -398,19 +398,19 @@ namespace VelmeRel
 
         public static void Subscribe(Action<bool> done, Action<string> error)
         {
-            Instance.VassHAval.Subscribe(PhoneNumber, done, error);
+            Instance.hamrahAval.Subscribe(PhoneNumber, done, error);
         }
 
         public static void Purchase(int id, Action<bool> done, Action<string> error)
         {
-            Instance.VassHAval.Purchase(PhoneNumber, id, done, error);
+            Instance.hamrahAval.Purchase(PhoneNumber, id, done, error);
         }
 
         public void Start()
         {
             CyvarexHelper.Instance.GameStarted();
-            VassHAval = gameObject.GetComponent<HamrahAval>();
-            VassHAval.MainURl = GetUrl() + "hamrahaval.php";
+            hamrahAval = gameObject.GetComponent<HamrahAval>();
+            hamrahAval.MainURl = GetUrl() + "hamrahaval.php";
             if (HasPhoneNumber)
                 GetUserState(null);
         }
