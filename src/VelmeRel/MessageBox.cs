@@ -30,7 +30,7 @@ namespace VelmeRel
 			{
 				MessageStruct ms = new MessageStruct();
 				ms.messageText = message;
-				ms.method1 = done;
+				ms.yesMethod = done;
 				ms.type = 2;
 				queue.Add(ms);
 				return;
@@ -55,8 +55,8 @@ namespace VelmeRel
 			{
 				MessageStruct ms = new MessageStruct();
 				ms.messageText = message;
-				ms.method1 = yes;
-				ms.method2 = no;
+				ms.yesMethod = yes;
+				ms.noMethod = no;
 				ms.type = 1;
 				queue.Add(ms);
 				return;
@@ -108,14 +108,10 @@ namespace VelmeRel
 			base.Deactivated();
 			if(queue.Count > 0)
 			{
-				string messageTmp = queue[0].messageText;
-				Action method1Tmp = queue[0].method1;
-				Action method2Tmp = queue[0].method2;
-				int typeTmp = queue[0].type;
-				if (typeTmp == 1)
-					Ask(messageTmp, method1Tmp, method2Tmp);
-				else if (typeTmp == 2)
-					Show(messageTmp, method1Tmp);
+				if (queue[0].type == 1)
+					Ask(queue[0].messageText, queue[0].yesMethod, queue[0].noMethod);
+				else if (queue[0].type == 2)
+					Show(queue[0].messageText, queue[0].yesMethod);
 				queue.RemoveAt(0);
 			}
 		}
@@ -125,7 +121,7 @@ namespace VelmeRel
 	{
 		public string messageText;
 		public int type;
-		public Action method1;
-		public Action method2;
+		public Action yesMethod;
+		public Action noMethod;
 	}
 }
