@@ -1,4 +1,3 @@
-using VelmeRel;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -37,17 +36,16 @@ namespace VelmeRel {
         }
 
         private void FetchUctTime(Action<DateTime> onDone, Action<string> onError = null) {
-            DateTime current1 = DateTime.Now;
-            TimeSpan span = current1 - localFetchingTime;
+            TimeSpan span = DateTime.Now - localFetchingTime;
 
             if (span.TotalMinutes > 15) {
                 StartCoroutine(_FetchUctTime(onDone, onError));
             } else {
-                var current2 = lastFetchedTime + span;
+                var current = lastFetchedTime + span;
                 if (Debug.isDebugBuild)
-                    current2 += new TimeSpan(additionalDays, 0, 0, 0);
+                    current += new TimeSpan(additionalDays, 0, 0, 0);
                 if (onDone != null)
-                    onDone(current2);
+                    onDone(current);
             }
         }
 
@@ -58,11 +56,11 @@ namespace VelmeRel {
             WWW www = new WWW(url);
             yield return www;
             if (!string.IsNullOrEmpty(www.error)) { if (onError != null) onError(www.error); yield break; }
-            var html = www.text;
-            if (html.IndexOf("formatted") == -1) { if (onError != null) onError("No time in the answer: " + html); yield break; }
-            string year = html.Substring(html.IndexOf("formatted") + 12, 4);
-            string month = html.Substring(html.IndexOf("formatted") + 17, 2);
-            string day = html.Substring(html.IndexOf("formatted") + 20, 2);
+            var json = www.text;
+            if (json.IndexOf("formatted") == -1) { if (onError != null) onError("No time in the answer: " + json); yield break; }
+            string year = json.Substring(json.IndexOf("formatted") + 12, 4);
+            string month = json.Substring(json.IndexOf("formatted") + 17, 2);
+            string day = json.Substring(json.IndexOf("formatted") + 20, 2);
 
             Debug.Log(year + month + day);
             dateTime = new DateTime(Convert.ToInt32(year), Convert.ToInt32(month), Convert.ToInt32(day));
