@@ -175,16 +175,16 @@ namespace SytaVel
 
                 // The cache name is the file name from the image url, so entries whose urls end in
                 // the same file name share one cached poster.
-                string fileUrl = Application.persistentDataPath + "/SytaVel/" + Path.GetFileName(games[i].imageUrl);
-                string directory = Path.GetDirectoryName(fileUrl);
+                string filePath = Application.persistentDataPath + "/SytaVel/" + Path.GetFileName(games[i].imageUrl);
+                string directory = Path.GetDirectoryName(filePath);
                 if (!Directory.Exists(directory))
                     Directory.CreateDirectory(directory);
 
                 // A cached file is used as it is, so a changed poster saved under the same file
                 // name is not downloaded again.
-                if (File.Exists(fileUrl))
+                if (File.Exists(filePath))
                 {
-                    WWW www = new WWW("file:///" + fileUrl);
+                    WWW www = new WWW("file:///" + filePath);
                     yield return www;
 
                     if (string.IsNullOrEmpty(www.error))
@@ -200,7 +200,7 @@ namespace SytaVel
                     else
                     {
                         if (isDebugEnabled)
-                            DebugText("Error fetching file from local disk, game " + games[i].gameTitle + ", image url=" + fileUrl + " , error=" + www.error);
+                            DebugText("Error fetching file from local disk, game " + games[i].gameTitle + ", image url=" + filePath + " , error=" + www.error);
                     }
                 }
                 else
@@ -213,7 +213,7 @@ namespace SytaVel
                         // The poster is saved as PNG whatever format was downloaded, and later
                         // runs read it from disk.
                         Texture2D texture = www.texture;
-                        SaveTextureToFile(texture, fileUrl);
+                        SaveTextureToFile(texture, filePath);
 
                         games[i].image = UnityEngine.Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                         IsReady = true;
@@ -224,7 +224,7 @@ namespace SytaVel
                     else
                     {
                         if (isDebugEnabled)
-                            DebugText("Error fetching file from local disk, game " + games[i].gameTitle + ", image url=" + fileUrl + " , error=" + www.error);
+                            DebugText("Error fetching file from local disk, game " + games[i].gameTitle + ", image url=" + filePath + " , error=" + www.error);
                     }
                 }
 
